@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 [Serializable]
 public class BoosterBuyEvent
