@@ -96,9 +96,9 @@ public class BoosterSlot : MonoBehaviour {
 		int id = System.Int32.Parse(transform.name.ToString().Substring(transform.name.ToString().Length-1,1)) - 1;
 		GameProgress gp = PPSerialization.Load("Progress") as GameProgress;
 		if(gp.openedSlots[id]) {
-			// Id 0, meaning empty, is always allowed. Other ids need a positive count. Here
-			// boosterCount is indexed with _id itself and not with _id-1, as it is elsewhere.
-			if(gp.boosterCount[_id] > 0 || _id == 0) {
+			// Id 0, meaning empty, is always allowed. Other ids need a positive count, at
+			// boosterCount[_id-1].
+			if(_id == 0 || gp.boosterCount[_id - 1] > 0) {
 				PlayerSettingsSave settingSave = PPSerialization.Load("PlayerSettings") as PlayerSettingsSave;
 				settingSave.boostersInSlots[id] = _id;
 				SetActiveBooster(_id);

@@ -19,3 +19,50 @@ public enum MenuHighlightArrowDirection
     Top,
     Bottom
 }
+public enum TaskType
+{
+    Empty,
+    CoinsCollect,
+    ExpirineceCollect,
+    SingleBirdCollect,
+    TotalBirdCollect,
+    SingleGoatCollect,
+    TotalGoatCollect,
+    SinglePigCollect,
+    TotalPigCollect,
+    SingleHorseCollect,
+    TotalHorseCollect,
+    SingleCowCollect,
+    TotalCowCollect,
+    SinglePetLose,
+    TotalPetLose,
+    WinsRow,
+    WinSteps,
+    FirstTournierPlace,
+    SecondTournierPlace,
+    ThirdTournierPlace,
+    TutorReward,
+    DailyReward
+}
+public enum TaskRank
+{
+    Normal,
+    Hard,
+    Epic
+}
+public enum TaskSubDifficult
+{
+    Low,
+    High
+}
+//порядок совпадает с порядком иконок награды
+public enum RewardType
+{
+    Coins,
+    Gems,
+    VIP,
+    DogSmall,
+    DogBig,
+    DogSmallThree,
+    DogBigTwo
+}

@@ -64,7 +64,7 @@ public class TasksPanel : MonoBehaviour {
 	/// must tolerate running more than once.
 	/// </summary>
 	public void Start() {
-		UseNotification.Instance.DailyRewardNotification (0.1f);
+		StartCoroutine (UseNotification.Instance.DailyRewardNotification (0.1f));
 		
 		Instance = this;
 		// tutorial[7] marks the one-time tutorial bonus. It is saved as true before the reward is

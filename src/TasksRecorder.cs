@@ -32,6 +32,8 @@ public class TasksRecorder : MonoBehaviour
     void Start () {
         Instance = this;
         RefreshTaskarium();
+        SetTasksObjects();
+        SaveAllTaskSubObjects();
     }
     /// <summary>
     /// Destroys the current rows and reloads the task list from storage; it does not rebuild rows,

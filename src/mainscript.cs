@@ -1043,7 +1043,7 @@ public class mainscript : MonoBehaviour {
 		for (int i = 0; i < playerSettingsSave.boostersInSlots.Length; i++) {
 			// Slot ids of 0 mean empty. Ids 1 and 3 feed the dog 1 slot, and ids 2 and 4 feed the
 			// dog 2 slot.
-			if(playerSettingsSave.boostersInSlots[i] != 0 && gameProgress.boosterCount[playerSettingsSave.boostersInSlots[i]] > 0)
+			if(playerSettingsSave.boostersInSlots[i] != 0 && gameProgress.boosterCount[playerSettingsSave.boostersInSlots[i] - 1] > 0)
 			{
 				foreach(int _breaker in AbleBoostsSlot1)
 				{
@@ -1067,7 +1067,7 @@ public class mainscript : MonoBehaviour {
 		// up to 2 uses, and id 2 gives 1.
 		if(playerSettingsSave.boostersInSlots[0] == 3 || playerSettingsSave.boostersInSlots[1] == 3)
 		{
-			CounterBoostsSlot1 = gameProgress.boosterCount[3];
+			CounterBoostsSlot1 = gameProgress.boosterCount[2];
 			if(CounterBoostsSlot1 > 3)
 				CounterBoostsSlot1 = 3;
 		}
@@ -1076,7 +1076,7 @@ public class mainscript : MonoBehaviour {
 		
 		if(playerSettingsSave.boostersInSlots[0] == 4 || playerSettingsSave.boostersInSlots[1] == 4)
 		{
-			CounterBoostsSlot2 = gameProgress.boosterCount[4];
+			CounterBoostsSlot2 = gameProgress.boosterCount[3];
 			if(CounterBoostsSlot2 > 2)
 				CounterBoostsSlot2 = 2;
 		}

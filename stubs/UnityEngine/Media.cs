@@ -24,7 +24,7 @@ namespace UnityEngine
 		}
 
 		public void Stop() => isPlaying = false;
-		public void PlayOneShot(AudioClip oneShot) => Sound(oneShot, volume);
+		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) => Sound(oneShot, volume * volumeScale);
 
 		void Sound(AudioClip sound, float level)
 		{

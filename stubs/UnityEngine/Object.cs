@@ -44,14 +44,10 @@ namespace UnityEngine
 			if (obj != null) Scene.toDestroy.Add(obj);
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in Scene.objects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is T t) return t;
-			return null;
-		}
+		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+		public static T[] FindObjectsOfType<T>() where T : Object =>
+			Scene.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -108,6 +104,7 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T);
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
 	}
 
 	public class Component : Object
