@@ -20,15 +20,15 @@ namespace UnityEngine
 		public void Play()
 		{
 			isPlaying = true;
-			Sound(clip, volume);
+			Sound(clip, volume, loop);
 		}
 
 		public void Stop() => isPlaying = false;
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) => Sound(oneShot, volume * volumeScale);
+		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) => Sound(oneShot, volume * volumeScale, false);
 
-		void Sound(AudioClip sound, float level)
+		void Sound(AudioClip sound, float level, bool looping)
 		{
-			if (!mute && sound != null) Debug.Log("sound: " + sound.name + (loop ? " (loop)" : "") + " at " + level);
+			if (!mute && sound != null) Debug.Log("sound: " + sound.name + (looping ? " (loop)" : "") + " at " + level);
 		}
 	}
 

@@ -1,0 +1,56 @@
+// The typed commands: look, click PATH, type PATH TEXT, wait SECONDS.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Commands
+{
+	public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+	/// <summary>Each active Text, Button, Toggle and InputField: its path and its text or state.</summary>
+	public static List<string> Look()
+	{
+		var lines = new List<string>();
+		foreach (GameObject go in Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
+		{
+			string path = PathOf(go.transform);
+			if (go.GetComponent<InputField>() is InputField input) lines.Add(path + " [input] \"" + input.text + "\"");
+			else if (go.GetComponent<Text>() is Text text && text.enabled && text.text != "") lines.Add(path + ": " + text.text);
+			if (go.GetComponent<Toggle>() is Toggle toggle) lines.Add(path + " [toggle " + (toggle.isOn ? "on" : "off") + "]");
+			if (go.GetComponent<Button>() is Button button) lines.Add(path + " [button" + (button.interactable ? "" : ", disabled") + "]");
+		}
+		return lines;
+	}
+
+	/// <summary>The active object at this path, or the only one whose path ends with it.</summary>
+	public static GameObject Find(string path)
+	{
+		var all = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToList();
+		var found = all.Where(g => PathOf(g.transform) == path).ToList();
+		if (found.Count == 0) found = all.Where(g => PathOf(g.transform).EndsWith("/" + path)).ToList();
+		if (found.Count == 1) return found[0];
+		Debug.Log(found.Count == 0 ? "no active object at " + path : "ambiguous: " + string.Join(", ", found.Select(g => PathOf(g.transform))));
+		return null;
+	}
+
+	/// <summary>A Button's onClick, or flips a Toggle; then one frame runs.</summary>
+	public static void Click(string path)
+	{
+		GameObject go = Find(path);
+		if (go?.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
+		else if (go?.GetComponent<Toggle>() is Toggle toggle && toggle.interactable) toggle.isOn = !toggle.isOn;
+		else if (go != null) Debug.Log("nothing to click at " + path);
+		PlayerLoop.Step();
+	}
+
+	public static void Type(string path, string text)
+	{
+		if (Find(path)?.GetComponent<InputField>() is InputField input)
+		{
+			input.text = text;
+			input.onEndEdit.Invoke(input.text);
+		}
+		PlayerLoop.Step();
+	}
+}
