@@ -38,9 +38,13 @@ public static class Commands
 	public static void Click(string path)
 	{
 		GameObject go = Find(path);
-		if (go?.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
-		else if (go?.GetComponent<Toggle>() is Toggle toggle && toggle.interactable) toggle.isOn = !toggle.isOn;
-		else if (go != null) Debug.Log("nothing to click at " + path);
+		try
+		{
+			if (go?.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
+			else if (go?.GetComponent<Toggle>() is Toggle toggle && toggle.interactable) toggle.isOn = !toggle.isOn;
+			else if (go != null) Debug.Log("nothing to click at " + path);
+		}
+		catch (System.Exception e) { Debug.LogException(e); }
 		PlayerLoop.Step();
 	}
 

@@ -61,7 +61,7 @@ namespace UnityEngine
 			suspend++;
 			GameObject copy = CloneTree(source, parent, map);
 			copy.name = source.name + "(Clone)";
-			foreach (Object made in map.Values.ToList())
+			foreach (Component made in map.Values.OfType<Component>())
 				for (Type t = made.GetType(); t != typeof(Component); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (f.GetValue(made) is Object value && map.TryGetValue(value, out Object mapped)) f.SetValue(made, mapped);
