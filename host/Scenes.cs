@@ -106,7 +106,7 @@ public static class Scenes
 		mainMenu menu = Add<mainMenu>(Go("MainMenu"));
 		Names(canvas);
 		GameObject main = Go("MainWindow", canvas);
-		GameObject newGame = Go("NewGame", canvas, false);
+		GameObject newGame = Go("NewGame", canvas);
 		Set(menu, "MainWindowTab", main);
 		Set(menu, "NewGameTab", newGame);
 		Button("Play", main, () => { main.SetActive(false); newGame.SetActive(true); }, "t_0052");
@@ -142,7 +142,7 @@ public static class Scenes
 		HighlightPoint Point(Button b, MenuHighlightArrowDirection direction)
 		{
 			GameObject point = Go("HighlightPoint", b.gameObject);
-			Image("Arrow", point, false);
+			Label("Arrow", point, "<==", active: false);
 			return Add<HighlightPoint>(point, "ArrowDirection", direction);
 		}
 		Add<HighLightMenuNeedButtons>(Go("Highlights", canvas), "GuardsPoint", Point(guardsButton, MenuHighlightArrowDirection.Right), "TasksPoint", Point(tasksButton, MenuHighlightArrowDirection.Left));
@@ -156,7 +156,7 @@ public static class Scenes
 
 	static GameObject CurrencyShop(GameObject canvas, string name, string currency)
 	{
-		GameObject shop = Go(name, canvas, false);
+		GameObject shop = Go(name, canvas);
 		string[] prices = { "0.99 $", "4.99 $", "9.99 $" };
 		for (int i = 0; i < prices.Length; i++)
 		{
@@ -191,9 +191,9 @@ public static class Scenes
 	static TasksPanel TasksWindow(GameObject canvas, mainMenu menu)
 	{
 		GameObject panel = Go("TasksPanel", canvas);
-		GameObject window = Go("Window", panel, false);
+		GameObject window = Go("Window", panel);
 		GameObject rewardsTab = Go("RewardsTab", window);
-		GameObject tasksTab = Go("TasksTab", window, false);
+		GameObject tasksTab = Go("TasksTab", window);
 		var rewardRows = Enumerable.Range(1, 6).Select(i => Row("Reward" + i, rewardsTab, true)).ToList();
 		var taskRows = Enumerable.Range(1, 6).Select(i => Row("Task" + i, tasksTab, false)).ToList();
 		var taskParams = new List<TaskVariables>();

@@ -18,6 +18,13 @@ public class mainMenu : MonoBehaviour {
 		Instance = this;
 	}
 
+	// The menu opens on its main window; the other windows wait to be shown.
+	void Start () {
+		NewGameTab.SetActive(false);
+		TasksWindow.SetActive(false);
+		ShowCurrencyPanel(-1);
+	}
+
 	public void ShowCurrencyPanel(int id) {
 		for(int i = 0; i < CurrencyPanels.Count; i++) {
 			CurrencyPanels[i].SetActive(i == id);
