@@ -210,6 +210,7 @@ namespace UnityEngine
 			Scene.coroutines.Clear();
 			Scene.invokes.Clear();
 			Scene.toDestroy.Clear();
+			SceneManagement.SceneManager.pending = null;
 			Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0;
 			Time.timeScale = 1;
 			PlayerPrefs.DeleteAll();
@@ -245,7 +246,7 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		static readonly List<(string name, Action build)> builds = new List<(string, Action)>();
-		static string pending;
+		internal static string pending;
 		internal static int loadedIndex = -1;
 
 		/// <summary>Stand-in for the build settings: the host registers each scene in build order.</summary>
