@@ -111,6 +111,7 @@ public static class Scenes
 		Set(menu, "NewGameTab", newGame);
 		Button("Play", main, () => { main.SetActive(false); newGame.SetActive(true); }, "t_0052");
 		Button("Start", newGame, menu.StartGame, "t_0053");
+		Add<LocalTextAutoReplace>(Label("Prize", newGame, "", "t_0032").gameObject, "replaceWith", "300");
 		Button("Back", newGame, () => { newGame.SetActive(false); main.SetActive(true); }, text: "<");
 
 		GameObject top = Go("Currency", canvas);

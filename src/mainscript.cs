@@ -515,10 +515,10 @@ public class mainscript : MonoBehaviour {
 		// boosterCount is indexed here by booster id minus 1.
 		gameProgress.boosterCount[needBreaker-1] --;
 		BoostDog(which);
+		CheckNumberBoostsInSlot();
 		// A slot hides once its remaining uses reach zero.
 		Dog1Boost.SetActive(CounterBoostsSlot1 > 0);
 		Dog2Boost.SetActive(CounterBoostsSlot2 > 0);
-		CheckNumberBoostsInSlot();
 		PPSerialization.Save("Progress", gameProgress, true);
 	}
 
