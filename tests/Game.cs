@@ -43,6 +43,13 @@ public static class Game
 	public static void StartDone(string scene, Action<GameProgress> seed = null) => Start(scene, seed ?? (_ => { }));
 
 	public static void Wait(float seconds) => PlayerLoop.Run(seconds);
+
+	/// <summary>Loads a scene as the game does, and runs its first frames.</summary>
+	public static void Reload(string scene)
+	{
+		SceneManager.LoadScene(scene);
+		Wait(0.1f);
+	}
 	public static void Click(string path) => Commands.Click(path);
 	public static GameObject Find(string path) => Commands.Find(path);
 	public static string Text(string path) => Find(path).GetComponent<Text>().text;

@@ -171,7 +171,7 @@ public class MatchTests
 	[Fact]
 	public void VipWinsHalfAsManyCoinsMore()
 	{
-		StartDone("playScene2", p => p.VIPendTime = System.DateTime.Now.AddDays(1));
+		StartDone("playScene2", p => p.VIPendTime = UnbiasedTime.Instance.Now().AddDays(1));
 		Wait(0.1f);
 		Main.moveNumber = 10;
 		Herd(1, 1, 1, 1, 1);
@@ -228,7 +228,7 @@ public class MatchTests
 		Wait(0.2f);
 		Assert.Equal(0, Count("bird"));
 		Assert.False(Shown("Field/ProgressBar"));
-		Save<GameProgress>("Progress", p => p.VIPendTime = System.DateTime.Now.AddDays(1));
+		Save<GameProgress>("Progress", p => p.VIPendTime = UnbiasedTime.Instance.Now().AddDays(1));
 		UnityEngine.SceneManagement.SceneManager.LoadScene("playScene2");
 		Wait(0.2f);
 		Assert.Equal(1, Count("bird"));
