@@ -55,8 +55,6 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.kept = true;
 		}
 
-		public override bool Equals(object other) => other is Object o ? this == o : base.Equals(other);
-		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name;
 	}
 
