@@ -8,7 +8,7 @@ public static class Commands
 {
 	public static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
-	/// <summary>Each active Text, Button, Toggle and InputField: its path and its text or state.</summary>
+	/// <summary>Each active Text, Button, Toggle, Slider and InputField: its path and its text or state.</summary>
 	public static List<string> Look()
 	{
 		var lines = new List<string>();
@@ -18,6 +18,7 @@ public static class Commands
 			if (go.GetComponent<InputField>() is InputField input) lines.Add(path + " [input] \"" + input.text + "\"");
 			else if (go.GetComponent<Text>() is Text text && text.enabled && text.text != "") lines.Add(path + ": " + text.text);
 			if (go.GetComponent<Toggle>() is Toggle toggle) lines.Add(path + " [toggle " + (toggle.isOn ? "on" : "off") + "]");
+			if (go.GetComponent<Slider>() is Slider slider) lines.Add(path + " [slider " + slider.value + "]");
 			if (go.GetComponent<Button>() is Button button) lines.Add(path + " [button" + (button.interactable ? "" : ", disabled") + "]");
 		}
 		return lines;

@@ -266,10 +266,11 @@ public static class Scenes
 		for (int n = 1; n <= 2; n++)
 		{
 			Button slotButton = Button("Slot" + n, slotsRow, null);
-			var variants = new List<GameObject> { Label("Empty", slotButton.gameObject, "-").gameObject };
+			GameObject locked = Go("Locked", slotButton.gameObject);
+			var variants = new List<GameObject> { locked };
 			for (int id = 1; id <= 4; id++) variants.Add(Label("Booster" + id, slotButton.gameObject, BoosterNames[id - 1], active: false).gameObject);
 			BoosterSlot slot = Add<BoosterSlot>(slotButton.gameObject, "LevelNeeded", n == 1 ? 1 : 3, "Variants", variants,
-				"ActiveFrame", Go("ActiveFrame", slotButton.gameObject, false), "lockText", Label("Lock", slotButton.gameObject));
+				"ActiveFrame", Go("ActiveFrame", slotButton.gameObject, false), "lockText", Label("Lock", locked));
 			slotButton.onClick.AddListener(() => slot.SetItActive(true));
 			slots.Add(slot);
 		}
@@ -279,13 +280,13 @@ public static class Scenes
 
 		// Packs per booster id: size, price, currency. The sizes are the ones the analytics name.
 		GameObject buyTypes = Go("Types", buyWindow);
-		int[,] packs = { { 3, 100, 10, 300, 30, 20 }, { 3, 150, 10, 450, 30, 30 }, { 10, 5, 30, 12, 90, 30 }, { 10, 8, 30, 20, 90, 50 } };
+		int[,] packs = { { 3, 100, 10, 300, 30, 800 }, { 3, 150, 10, 450, 30, 1200 }, { 10, 5, 30, 12, 90, 30 }, { 10, 8, 30, 20, 90, 50 } };
 		for (int id = 1; id <= 4; id++)
 		{
 			GameObject group = Go("Booster" + id, buyTypes);
 			for (int p = 0; p < 3; p++)
 			{
-				CurrencyType paid = id <= 2 && p < 2 ? CurrencyType.coins : CurrencyType.gems;
+				CurrencyType paid = id <= 2 ? CurrencyType.coins : CurrencyType.gems;
 				GameObject pack = Go("Pack" + packs[id - 1, p * 2], group);
 				Group("ProdIcons", pack, true, BoosterNames);
 				GameObject buy = Button("ButtonBuy", pack, null).gameObject;
@@ -337,7 +338,7 @@ public static class Scenes
 		settingsScript aids = Add<settingsScript>(window);
 		Toggle("StartBird", window, aids.EnableStartBird, null, PlayerPrefs.GetInt("StartAnimal") == 1);
 		Toggle("ProgressBar", window, aids.EnableProgressBar, null, PlayerPrefs.GetInt("ProgressBar") == 1);
-		Toggle("DogsBoosts", window, aids.EnableDogsBoosts, null, PlayerPrefs.GetInt("DogsBoosts") == 1);
+		Toggle("DogsBoosts", window, aids.EnableDogsBoosts, null, PlayerPrefs.GetInt("DogsBoosts", 1) == 1);
 		Button("Close", window, () => window.SetActive(false), text: "x");
 		return window;
 	}
@@ -454,8 +455,9 @@ public static class Scenes
 		cameraObject.AddComponent<Camera>();
 		mainscript main = cameraObject.AddComponent<mainscript>();
 
-		string[] dice1Faces = { "fox", "horse", "bird", "goat", "pig" }, dice2Faces = { "bear", "cow", "bird", "goat", "pig" };
-		int[] dice1Weights = { 1, 1, 6, 3, 2 }, dice2Weights = { 1, 1, 6, 2, 2 };
+		// The second die's horse is never rolled (weight 0), but shows a horse copied from the first.
+		string[] dice1Faces = { "fox", "horse", "bird", "goat", "pig" }, dice2Faces = { "bear", "cow", "bird", "goat", "pig", "horse" };
+		int[] dice1Weights = { 1, 1, 6, 3, 2 }, dice2Weights = { 1, 1, 6, 2, 2, 0 };
 		GameObject field = Go("Field", canvas);
 		GameObject newAnimals = Go("NewAnimals", field);
 		Go("activeFrame", field);
@@ -466,14 +468,14 @@ public static class Scenes
 		Button("BuyDog2", dogsBuy, () => main.BuyDog(2));
 		GameObject Boost(int which, int countedVariant)
 		{
-			GameObject boost = Button("Dog" + which + "Boost", field, () => main.CheatDog(which), active: false, text: "Free dog").gameObject;
+			GameObject boost = Go("Dog" + which + "Boost", field, false);
 			GameObject variants = Go("Variants", boost);
 			for (int id = 0; id <= 4; id++)
 			{
 				GameObject variant = Image("Booster" + id, variants, false).gameObject;
 				if (id == countedVariant) Label("Count", variant);
 			}
-			Image("BuyDog" + which, boost);
+			Button("BuyDog" + which, boost, () => main.CheatDog(which), text: "Free dog");
 			return boost;
 		}
 		GameObject dog1Boost = Boost(1, 3), dog2Boost = Boost(2, 4);

@@ -69,7 +69,9 @@ public class mainscript : MonoBehaviour {
 		{
 			AddStartBird();
 		}
-		GiveDogsBoosts();
+		// The dog-boost switch in settings: a missing key counts as on.
+		if(PlayerPrefs.GetInt("DogsBoosts", 1) == 1)
+			GiveDogsBoosts();
 		SetPlayerName();
 		// Range(0,10) returns 0..9, so values 5..9 make this true half the time.
 		bool _high_level = (UnityEngine.Random.Range(0,10) > 4) ? true : false;
@@ -1094,7 +1096,7 @@ public class mainscript : MonoBehaviour {
 	private void CheckNumberBoostsInSlot()
 	{
 		for (int i = 0; i < Dog1Boost.transform.Find("Variants").childCount; i++) {
-			if(Dog1Boost.transform.Find("Variants").GetChild(i).gameObject.activeSelf && Dog1Boost.transform.Find("Variants").GetChild(i).childCount != 0)
+			if(Dog1Boost.transform.Find("Variants").GetChild(i).gameObject.activeInHierarchy && Dog1Boost.transform.Find("Variants").GetChild(i).childCount != 0)
 			{
 				if(CounterBoostsSlot1 > 1)
 					Dog1Boost.transform.Find("Variants").GetComponentInChildren<Text>().text = string.Empty+CounterBoostsSlot1;
@@ -1103,7 +1105,7 @@ public class mainscript : MonoBehaviour {
 			}
 		}
 		for (int i = 0; i < Dog2Boost.transform.Find("Variants").childCount; i++) {
-			if(Dog2Boost.transform.Find("Variants").GetChild(i).gameObject.activeSelf && Dog2Boost.transform.Find("Variants").GetChild(i).childCount != 0)
+			if(Dog2Boost.transform.Find("Variants").GetChild(i).gameObject.activeInHierarchy && Dog2Boost.transform.Find("Variants").GetChild(i).childCount != 0)
 			{
 				if(CounterBoostsSlot2 > 1)
 					Dog2Boost.transform.Find("Variants").GetComponentInChildren<Text>().text = string.Empty+CounterBoostsSlot2;

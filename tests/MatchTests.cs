@@ -91,6 +91,9 @@ public class MatchTests
 		Herd(60, 0, 0, 0, 0);
 		var crowded = Enumerable.Range(0, 600).Select(_ => Main.GetDiceSide(Main.dice1, Main.animalsList, string.Empty)).ToList();
 		Assert.True(crowded.Count(f => f == "bird") < later.Count(f => f == "bird") / 2);
+		Main.StartCoroutine(Main.dice2.SetDrop("horse"));
+		Wait(1);
+		Assert.True(Shown("Field/dice2/horse"));
 	}
 
 	[Fact]
@@ -203,36 +206,51 @@ public class MatchTests
 			PPSerialization.Save("PlayerSettings", new PlayerSettingsSave { boostersInSlots = new[] { 3, 4 } }, false);
 		});
 		Wait(0.1f);
-		Click("Field/Dog1Boost");
-		Assert.Equal(4, Progress.boosterCount[2]);
-		Assert.True(Main.isDog1);
-		Assert.Equal("2", Text("Dog1Boost/Variants/Booster3/Count"));
-		Click("Field/Dog2Boost");
+		Click("Dog2Boost/BuyDog2");
 		Assert.Equal(0, Progress.boosterCount[3]);
 		Assert.True(Main.isDog2);
 		Assert.False(Shown("Field/Dog2Boost"));
+		Click("Dog1Boost/BuyDog1");
+		Assert.Equal(4, Progress.boosterCount[2]);
+		Assert.True(Main.isDog1);
+		Assert.Equal("2", Text("Dog1Boost/Variants/Booster3/Count"));
+		Click("Dog1Boost/BuyDog1");
+		Assert.Equal(4, Progress.boosterCount[2]);
+		for (int use = 0; use < 2; use++)
+		{
+			Drop("fox", "bird");
+			Click("Dog1Boost/BuyDog1");
+		}
+		Assert.Equal(2, Progress.boosterCount[2]);
+		Assert.False(Shown("Field/Dog1Boost"));
+		Assert.DoesNotContain(Log, l => l.Contains("Exception"));
 	}
 
 	[Fact]
-	public void StartBirdAndProgressBarNeedVip()
+	public void AidsFollowTheirSwitchesAndVip()
 	{
-		StartDone("Menu");
+		StartDone("Menu", p =>
+		{
+			p.boosterCount = new[] { 0, 0, 5, 0 };
+			PPSerialization.Save("PlayerSettings", new PlayerSettingsSave { boostersInSlots = new[] { 3, 0 } }, false);
+		});
 		Wait(0.1f);
 		Click("SettingsButton");
 		Click("Settings/StartBird");
 		Click("Settings/ProgressBar");
 		Click("Settings/DogsBoosts");
 		Assert.Equal(1, PlayerPrefs.GetInt("StartAnimal"));
-		Assert.Equal(1, PlayerPrefs.GetInt("DogsBoosts"));
+		Assert.Equal(0, PlayerPrefs.GetInt("DogsBoosts"));
 		UnityEngine.SceneManagement.SceneManager.LoadScene("playScene2");
 		Wait(0.2f);
 		Assert.Equal(0, Count("bird"));
 		Assert.False(Shown("Field/ProgressBar"));
+		Assert.False(Shown("Field/Dog1Boost"));
 		Save<GameProgress>("Progress", p => p.VIPendTime = UnbiasedTime.Instance.Now().AddDays(1));
 		UnityEngine.SceneManagement.SceneManager.LoadScene("playScene2");
 		Wait(0.2f);
 		Assert.Equal(1, Count("bird"));
-		Assert.True(Shown("Field/ProgressBar"));
+		Assert.Contains("Canvas/Field/ProgressBar [slider 0]", Commands.Look());
 		Assert.True(Shown("Field/VIP"));
 	}
 

@@ -47,7 +47,7 @@ public class MenuTests
 	[Fact]
 	public void BuyingAPackRaisesTheStockOrOpensTheShop()
 	{
-		StartDone("Menu", p => p.coins = 150);
+		StartDone("Menu", p => { p.coins = 150; p.gems = 20; });
 		Wait(0.1f);
 		Click("GuardsButton");
 		Click("Type1/Buy");
@@ -58,10 +58,10 @@ public class MenuTests
 		Assert.Equal("50", Text("Currency/Coins"));
 		Assert.Contains("analytics: BuyDogSmall1", Log);
 		Click("Type1/Buy");
-		Click("Booster1/Pack10/ButtonBuy");
+		Click("Booster1/Pack30/ButtonBuy");
 		Assert.True(Shown("Canvas/CoinsShop"));
 		Click("Type3/Buy");
-		Click("Booster3/Pack10/ButtonBuy");
+		Click("Booster3/Pack90/ButtonBuy");
 		Assert.True(Shown("Canvas/GemsShop"));
 		Assert.Equal(new[] { 3, 0, 0, 0 }, Progress.boosterCount);
 	}
@@ -91,7 +91,8 @@ public class MenuTests
 		StartDone("Menu", p => p.boosterCount = new[] { 2, 0, 0, 0 });
 		Wait(0.1f);
 		Click("GuardsButton");
-		Assert.Equal("From level 3", Text("Slot2/Lock"));
+		Assert.Equal("From level 3", Text("Slot2/Locked/Lock"));
+		Assert.False(Shown("Slot1/Locked"));
 		Click("Type1");
 		Click("Slot2");
 		Assert.Equal(new[] { 0, 0 }, Slots);
