@@ -35,13 +35,32 @@ public static class Commands
 		return null;
 	}
 
-	/// <summary>A Button's onClick, or flips a Toggle; then one frame runs.</summary>
+	/// <summary>The active overlay drawn after this object (depth first, later siblings on top) that it is not inside.</summary>
+	static GameObject CoveredBy(GameObject go)
+	{
+		List<Transform> Chain(Transform t) => t == null ? new List<Transform>() : Chain(t.parent).Append(t).ToList();
+		int Index(Transform t) => t.parent.Cast<Transform>().ToList().IndexOf(t);
+		List<Transform> target = Chain(go.transform);
+		foreach (Overlay overlay in Object.FindObjectsOfType<Overlay>())
+		{
+			if (overlay.GetComponent<Image>() is Image image && !image.enabled) continue;
+			List<Transform> cover = Chain(overlay.transform);
+			int i = 0;
+			while (i < target.Count && i < cover.Count && target[i] == cover[i]) i++;
+			if (i > 0 && i < cover.Count && (i == target.Count || Index(cover[i]) > Index(target[i]))) return overlay.gameObject;
+		}
+		return null;
+	}
+
+	/// <summary>A Button's onClick, or flips a Toggle, unless an overlay covers it; then one frame runs.</summary>
 	public static void Click(string path)
 	{
 		GameObject go = Find(path);
+		GameObject cover = go == null ? null : CoveredBy(go);
 		try
 		{
-			if (go?.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
+			if (cover != null) Debug.Log("click refused: " + path + " is under " + PathOf(cover.transform));
+			else if (go?.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
 			else if (go?.GetComponent<Toggle>() is Toggle toggle && toggle.interactable) toggle.isOn = !toggle.isOn;
 			else if (go != null) Debug.Log("nothing to click at " + path);
 		}
@@ -59,3 +78,6 @@ public static class Commands
 		PlayerLoop.Step();
 	}
 }
+
+/// <summary>Blocks clicks on what is drawn under it while active, and while its Image, if it has one, is enabled.</summary>
+public class Overlay : MonoBehaviour { }

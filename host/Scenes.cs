@@ -74,7 +74,7 @@ public static class Scenes
 
 	static UIBlackPatch BlackPatch(GameObject canvas)
 	{
-		GameObject black = Go("BlackPatch", canvas);
+		GameObject black = Go("BlackPatch", canvas, overlay: true);
 		black.AddComponent<Image>();
 		return Add<UIBlackPatch>(black, "processTime", 0.5f);
 	}
@@ -106,7 +106,7 @@ public static class Scenes
 		mainMenu menu = Add<mainMenu>(Go("MainMenu"));
 		Names(canvas);
 		GameObject main = Go("MainWindow", canvas);
-		GameObject newGame = Go("NewGame", canvas);
+		GameObject newGame = Go("NewGame", canvas, overlay: true);
 		Set(menu, "MainWindowTab", main);
 		Set(menu, "NewGameTab", newGame);
 		Button("Play", main, () => { main.SetActive(false); newGame.SetActive(true); }, "t_0052");
@@ -118,8 +118,6 @@ public static class Scenes
 		UICurrencyPanel currency = Add<UICurrencyPanel>(top, "CoinsText", Label("Coins", top), "GemsText", Label("Gems", top));
 		Button("AddCoins", top, () => menu.ShowCurrencyPanel(0), text: "+");
 		Button("AddGems", top, () => menu.ShowCurrencyPanel(1), text: "+");
-		var shops = new List<GameObject> { CurrencyShop(canvas, "CoinsShop", "coins"), CurrencyShop(canvas, "GemsShop", "gems") };
-		Set(menu, "CurrencyPanels", shops);
 
 		LevelGroup(Go("Player", main));
 		PlayerNamedScript named = Add<PlayerNamedScript>(Go("PlayerName", main));
@@ -135,6 +133,8 @@ public static class Scenes
 		GameObject hall = Hall(canvas, tasks);
 		GameObject settings = Settings(canvas);
 		GameObject skinsWindow = SkinsWindow(canvas, currency);
+		// The currency shops open over the windows that ask for them.
+		Set(menu, "CurrencyPanels", new List<GameObject> { CurrencyShop(canvas, "CoinsShop", "coins"), CurrencyShop(canvas, "GemsShop", "gems") });
 		Button tasksButton = Button("TasksButton", main, () => tasks.ShowTab(1), "t_0047");
 		Button guardsButton = Button("GuardsButton", main, () => guards.SetActive(true), "t_0044");
 		Button("HallButton", main, () => hall.SetActive(true), "t_0050");
@@ -157,7 +157,7 @@ public static class Scenes
 
 	static GameObject CurrencyShop(GameObject canvas, string name, string currency)
 	{
-		GameObject shop = Go(name, canvas);
+		GameObject shop = Go(name, canvas, overlay: true);
 		string[] prices = { "0.99 $", "4.99 $", "9.99 $" };
 		for (int i = 0; i < prices.Length; i++)
 		{
@@ -192,7 +192,7 @@ public static class Scenes
 	static TasksPanel TasksWindow(GameObject canvas, mainMenu menu)
 	{
 		GameObject panel = Go("TasksPanel", canvas);
-		GameObject window = Go("Window", panel);
+		GameObject window = Go("Window", panel, overlay: true);
 		GameObject rewardsTab = Go("RewardsTab", window);
 		GameObject tasksTab = Go("TasksTab", window);
 		var rewardRows = Enumerable.Range(1, 6).Select(i => Row("Reward" + i, rewardsTab, true)).ToList();
@@ -247,8 +247,8 @@ public static class Scenes
 	static GameObject Guards(GameObject canvas, UICurrencyPanel currency)
 	{
 		GameObject guards = Go("Guards", canvas);
-		GameObject window = Go("Window", guards, false);
-		GameObject buyWindow = Go("BuyBoostersWindow", guards, false);
+		GameObject window = Go("Window", guards, false, true);
+		GameObject buyWindow = Go("BuyBoostersWindow", guards, false, true);
 		GameObject typesRow = Go("Types", window);
 		GameObject slotsRow = Go("Slots", window);
 		ItemsShop shop = null;
@@ -303,7 +303,7 @@ public static class Scenes
 	static GameObject Hall(GameObject canvas, TasksPanel tasks)
 	{
 		GameObject hallObject = Go("HallOfFame", canvas);
-		GameObject window = Go("Window", hallObject, false);
+		GameObject window = Go("Window", hallObject, false, true);
 		var places = new List<Transform>();
 		for (int i = 1; i <= 10; i++)
 		{
@@ -322,7 +322,7 @@ public static class Scenes
 
 	static GameObject Settings(GameObject canvas)
 	{
-		GameObject window = Go("Settings", canvas, false);
+		GameObject window = Go("Settings", canvas, false, true);
 		UISettingsPanel panel = null;
 		Toggle music = Toggle("Music", window, _ => panel.MusicBtn(), "t_0055");
 		Toggle sound = Toggle("Sound", window, _ => panel.SoundBtn(), "t_0054");
@@ -345,7 +345,7 @@ public static class Scenes
 
 	static GameObject SkinsWindow(GameObject canvas, UICurrencyPanel currency)
 	{
-		GameObject window = Go("Skins", canvas, false);
+		GameObject window = Go("Skins", canvas, false, true);
 		var picks = new List<SkinPick>();
 		for (int id = 0; id < skins.Length; id++)
 		{
@@ -431,7 +431,7 @@ public static class Scenes
 
 	static GameObject ResultWindow(string name, GameObject parent, mainscript main, bool won)
 	{
-		GameObject window = Go(name, parent, false);
+		GameObject window = Go(name, parent, false, true);
 		Label("Title", window, "", won ? "t_0059" : "t_0060");
 		Label("ScoreValue", window).gameObject.AddComponent<UIGoldValueAnimator>();
 		if (won)
@@ -485,7 +485,7 @@ public static class Scenes
 		Text playerName = Label("PlayerName", field);
 		SkinImage("PlayerSkin", field, "Player");
 		GameObject playerVip = Label("VIP", field, "VIP", active: false).gameObject;
-		GameObject warning = Go("Warning", canvas, false);
+		GameObject warning = Go("Warning", canvas, false, true);
 		Label("WarningTimer", warning);
 		var warningVariants = AnimalNames.Select(n => Label(n, warning, "Spend all your " + n + "s?").gameObject).ToList();
 		Button("Yes", warning, main.AffirmExchange, text: "Yes");
@@ -529,7 +529,7 @@ public static class Scenes
 		Label("hand01", finger, "Tap here");
 		Label("hand02", finger, "Tap here", active: false);
 		Go("point", finger);
-		GameObject circle = Go("BlackCircle", tutorial, false);
+		GameObject circle = Go("BlackCircle", tutorial, false, true);
 		Label("Text", circle, "Look here");
 		string[] frames = { "The fox took the birds and goats!", "The dog chased the fox away.", "The bear took the pigs, horses and cows!" };
 		for (int i = 1; i <= 7; i++)

@@ -289,6 +289,8 @@ public class mainscript : MonoBehaviour {
 		}
 
 		UpdateCounters();
+		if(Tutorial.Instance != null && Tutorial.Instance.progress.tutorial[1] && !Tutorial.Instance.progress.tutorial[2] && animalsList[1].count >= 1)
+			StartCoroutine(Tutorial.Instance.ShowMessage_03());
 		if(Tutorial.Instance != null && !Tutorial.Instance.progress.tutorial[5] && Drop2 == "bear")
 			StartCoroutine(Tutorial.Instance.ShowMessage_06());
 
@@ -338,9 +340,6 @@ public class mainscript : MonoBehaviour {
 			StartCoroutine(Tutorial.Instance.ShowMessage_02());
 			yield return new WaitForSeconds(0.01f);
 		}
-
-		if(Tutorial.Instance != null && Tutorial.Instance.progress.tutorial[1] && !Tutorial.Instance.progress.tutorial[2] && animalsList[1].count >= 1)
-			StartCoroutine(Tutorial.Instance.ShowMessage_03());
 
 		// Instantiated copies are named with the suffix "(Clone)" (7 characters). The suffix is
 		// cut and the rest lowercased to find the counter id.

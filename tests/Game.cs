@@ -22,7 +22,10 @@ public static class Game
 		Scenes.Register();
 	}
 
-	/// <summary>A new save (changed by seed), then the scene and its first frame.</summary>
+	/// <summary>How long a scene's black fade blocks clicks (processTime 0.5 s in 11 steps of whole frames).</summary>
+	public const float Fade = 0.8f;
+
+	/// <summary>A new save (changed by seed), then the scene until its black fade is over.</summary>
 	public static void Start(string scene, Action<GameProgress> seed = null, int randomSeed = 1)
 	{
 		PlayerLoop.Reset();
@@ -36,7 +39,7 @@ public static class Game
 			PPSerialization.Save("Progress", progress, false);
 		}
 		SceneManager.LoadScene(scene);
-		PlayerLoop.Step();
+		Wait(Fade);
 	}
 
 	/// <summary>A save past the tutorial, as most jobs start from.</summary>
@@ -44,13 +47,14 @@ public static class Game
 
 	public static void Wait(float seconds) => PlayerLoop.Run(seconds);
 
-	/// <summary>Loads a scene as the game does, and runs its first frames.</summary>
+	/// <summary>Loads a scene as the game does, and runs it until its black fade is over.</summary>
 	public static void Reload(string scene)
 	{
 		SceneManager.LoadScene(scene);
-		Wait(0.1f);
+		Wait(Fade);
 	}
 	public static void Click(string path) => Commands.Click(path);
+	public static void CloseTasks() => Click("TasksPanel/Window/Close");
 	public static GameObject Find(string path) => Commands.Find(path);
 	public static string Text(string path) => Find(path).GetComponent<Text>().text;
 	public static bool Shown(string path) => Find(path) != null;

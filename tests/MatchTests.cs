@@ -18,13 +18,23 @@ public class MatchTests
 	public void TutorialRunsItsSevenStepsAndSavesTheEnd()
 	{
 		Start("Splash");
-		Wait(4);
+		while (!Log.Contains("scene loaded: playScene2")) Wait(0.1f);
+		Click("Play");
+		Assert.Contains("click refused: Play is under Canvas/BlackPatch", Log);
+		Wait(Fade);
 		Click("Play");
 		Wait(1.5f);
 		Assert.Equal(0, Time.timeScale);
 		Wait(30);
 		for (int roll = 0; roll < 30 && !Progress.tutorial[6]; roll++)
 		{
+			bool[] steps = Tutorial.Instance.progress.tutorial;
+			if (steps[1] && !steps[2] && Count("goat") >= 1)
+			{
+				Assert.True(Shown("TempParent/BuyDog1"));
+				Click("Field/Animals/goat/buyNext");
+				Assert.Contains("click refused: Field/Animals/goat/buyNext is under Canvas/Tutorial/BlackCircle", Log);
+			}
 			Click(Shown("TempParent/BuyDog1") ? "TempParent/BuyDog1" : Shown("TempParent/buyNext(Clone)") ? "TempParent/buyNext(Clone)" : "Play");
 			Wait(30);
 		}
@@ -108,6 +118,8 @@ public class MatchTests
 		Herd(Cost(0), 0, 0, 0, 0);
 		Click("Field/Animals/bird/buyNext");
 		Assert.Equal("10...", Text("WarningTimer"));
+		Click("Play");
+		Assert.Contains("click refused: Play is under Canvas/Warning", Log);
 		Click("Warning/No");
 		Assert.False(Shown("Canvas/Warning"));
 		Assert.Equal(Cost(0), Count("bird"));
@@ -164,6 +176,8 @@ public class MatchTests
 		Assert.Equal("300", Text("Won/CoinsValue"));
 		Assert.Equal(score, (Progress.level - 1) * 500 + Progress.experience);
 		Assert.Equal(0, Progress.dailyScores);
+		Click("Field/Animals/bird/buyNext");
+		Assert.Contains("click refused: Field/Animals/bird/buyNext is under Canvas/Won", Log);
 		Click("Won/Again");
 		Assert.Equal(1, Time.timeScale);
 		Wait(1.5f);
@@ -234,21 +248,19 @@ public class MatchTests
 			p.boosterCount = new[] { 0, 0, 5, 0 };
 			PPSerialization.Save("PlayerSettings", new PlayerSettingsSave { boostersInSlots = new[] { 3, 0 } }, false);
 		});
-		Wait(0.1f);
+		CloseTasks();
 		Click("SettingsButton");
 		Click("Settings/StartBird");
 		Click("Settings/ProgressBar");
 		Click("Settings/DogsBoosts");
 		Assert.Equal(1, PlayerPrefs.GetInt("StartAnimal"));
 		Assert.Equal(0, PlayerPrefs.GetInt("DogsBoosts"));
-		UnityEngine.SceneManagement.SceneManager.LoadScene("playScene2");
-		Wait(0.2f);
+		Reload("playScene2");
 		Assert.Equal(0, Count("bird"));
 		Assert.False(Shown("Field/ProgressBar"));
 		Assert.False(Shown("Field/Dog1Boost"));
 		Save<GameProgress>("Progress", p => p.VIPendTime = UnbiasedTime.Instance.Now().AddDays(1));
-		UnityEngine.SceneManagement.SceneManager.LoadScene("playScene2");
-		Wait(0.2f);
+		Reload("playScene2");
 		Assert.Equal(1, Count("bird"));
 		Assert.Contains("Canvas/Field/ProgressBar [slider 0]", Commands.Look());
 		Assert.True(Shown("Field/VIP"));
@@ -259,8 +271,7 @@ public class MatchTests
 	{
 		StartDone("Menu");
 		Wait(0.1f);
-		UnityEngine.SceneManagement.SceneManager.LoadScene("playScene2");
-		Wait(0.2f);
+		Reload("playScene2");
 		Click("Canvas/TasksButton");
 		var timers = Object.FindObjectsOfType<Text>().Where(t => t.name == "Timer").ToList();
 		Assert.Equal(6, timers.Count);

@@ -36,6 +36,7 @@ public class MenuTests
 	{
 		StartDone("Menu", p => p.level = 4);
 		Wait(0.1f);
+		CloseTasks();
 		Click("MainWindow/Play");
 		Click("NewGame/Start");
 		Wait(1);
@@ -49,6 +50,7 @@ public class MenuTests
 	{
 		StartDone("Menu", p => { p.coins = 150; p.gems = 20; });
 		Wait(0.1f);
+		CloseTasks();
 		Click("GuardsButton");
 		Click("Type1/Buy");
 		Assert.True(Shown("BuyBoostersWindow/Types/Booster1"));
@@ -60,6 +62,8 @@ public class MenuTests
 		Click("Type1/Buy");
 		Click("Booster1/Pack30/ButtonBuy");
 		Assert.True(Shown("Canvas/CoinsShop"));
+		Click("CoinsShop/Close");
+		Click("BuyBoostersWindow/Close");
 		Click("Type3/Buy");
 		Click("Booster3/Pack90/ButtonBuy");
 		Assert.True(Shown("Canvas/GemsShop"));
@@ -71,6 +75,7 @@ public class MenuTests
 	{
 		StartDone("Menu", p => { p.level = 3; p.boosterCount = new[] { 2, 0, 1, 0 }; });
 		Wait(0.1f);
+		CloseTasks();
 		Assert.True(Shown("GuardsButton/HighlightPoint/Arrow"));
 		Click("GuardsButton");
 		Click("Type1");
@@ -90,6 +95,7 @@ public class MenuTests
 	{
 		StartDone("Menu", p => p.boosterCount = new[] { 2, 0, 0, 0 });
 		Wait(0.1f);
+		CloseTasks();
 		Click("GuardsButton");
 		Assert.Equal("From level 3", Text("Slot2/Locked/Lock"));
 		Assert.False(Shown("Slot1/Locked"));
@@ -108,7 +114,7 @@ public class MenuTests
 		Assert.Equal(6, tasks.Select(t => t.type).Distinct().Count());
 		var panel = UnityEngine.Object.FindObjectOfType<TasksPanel>();
 		Assert.All(tasks, t => Assert.InRange(t.needValue, panel.TasksParams.First(v => v.type == t.type).needValueFrom, panel.TasksParams.First(v => v.type == t.type).needValueTo));
-		Click("TasksButton");
+		Click("TasksTabButton");
 		Assert.Matches(@"^23:59:\d\d$", Text("TasksTab/Task1/Timer"));
 		Assert.DoesNotContain("#", Text("TasksTab/Task1/Description"));
 		Assert.Equal(new[] { "DailyReward", "Task0", "Task1", "Task2", "Task3" }, UseNotification.Instance.Notifications.Select(n => n.kind).OrderBy(k => k));
@@ -223,6 +229,7 @@ public class MenuTests
 	{
 		StartDone("Menu");
 		Wait(0.1f);
+		CloseTasks();
 		Click("HallButton");
 		var scores = Enumerable.Range(1, 10).Select(i => int.Parse(Text("Place" + i + "/Scores"))).ToList();
 		Assert.Equal(scores.OrderByDescending(s => s), scores);
@@ -275,6 +282,7 @@ public class MenuTests
 	{
 		StartDone("Menu");
 		Wait(0.5f);
+		CloseTasks();
 		Click("SettingsButton");
 		Click("Settings/Sound");
 		Click("Settings/Music");
@@ -295,6 +303,7 @@ public class MenuTests
 	{
 		StartDone("Menu");
 		Wait(0.1f);
+		CloseTasks();
 		Text play = Find("MainWindow/Play/Text").GetComponent<Text>();
 		Assert.Equal(("Play", "EN main", 40), (play.text, play.font.name, play.fontSize));
 		Click("SettingsButton");
@@ -305,6 +314,7 @@ public class MenuTests
 		Assert.Equal("Звук", Text("Settings/Sound/Text"));
 		Click("NextFlag");
 		Assert.Equal("Play", play.text);
+		Click("Settings/Close");
 		Click("MainWindow/Play");
 		Assert.Equal("Collect 300 coins", Text("NewGame/Prize"));
 		Assert.Equal(string.Empty, TextSheetLoader.Instance.GetString("t_9999"));
@@ -316,12 +326,14 @@ public class MenuTests
 		StartDone("Menu", p => { p.level = 2; p.coins = 400; });
 		PlayerPrefs.SetInt("EnemyAISkin1", 2);
 		Wait(0.1f);
+		CloseTasks();
 		Click("SkinsButton");
 		Wait(0.1f);
 		Assert.Equal("Level 3", Text("Skin2/Lock/Text"));
 		Assert.False(Shown("Skin2/Buy"));
 		Click("Skin1/Buy");
 		Assert.True(Shown("Canvas/CoinsShop"));
+		Click("CoinsShop/Close");
 		Save<GameProgress>("Progress", p => p.coins = 600);
 		Click("Skin1");
 		Assert.Equal(0, PlayerPrefs.GetInt("ActiveSkin"));
@@ -342,6 +354,7 @@ public class MenuTests
 	{
 		StartDone("Menu");
 		Wait(0.1f);
+		CloseTasks();
 		Assert.Equal(6, Purchaser.Instance.PriceLocalizers.Count);
 		Click("AddCoins");
 		Assert.Equal("0.99 $", Text("CoinsShop/Pack1/Price"));
@@ -358,6 +371,7 @@ public class MenuTests
 	{
 		StartDone("Menu");
 		Wait(0.1f);
+		CloseTasks();
 		Transform cloud = Find("MainWindow/Cloud").transform;
 		float x = cloud.position.x;
 		Wait(1);
