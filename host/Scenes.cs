@@ -31,7 +31,7 @@ public static class Scenes
 		TitleUsual = Color.white, TitleHard = Color.white, TitleEpic = Gold,
 		DescUsual = Color.white, DescHard = Color.white, DescEpic = Color.white,
 		MaxNormalTasks = 3, MaxHardTasks = 2, MaxEpicTasks = 1,
-		NewNormalTimer = -30, NewHardTimer = -60, NewEpicTimer = -120,
+		NewNormalTimer = 30, NewHardTimer = 60, NewEpicTimer = 120,
 		ExpiredNormalTimer = 24, ExpiredHardTimer = 48, ExpiredEpicTimer = 72,
 	};
 

@@ -104,6 +104,7 @@ public class HallOfFame : MonoBehaviour {
 		GameProgress gp = PPSerialization.Load("Progress") as GameProgress;
 		// A new round also resets the player's daily score.
 		gp.dailyScores = 0;
+		player.Scores = 0;
 		PPSerialization.Save("Progress", gp, true);
 		HeroForHall[] heroes = new HeroForHall[9];
 		for(int i = 0; i < heroes.Length; i++) {

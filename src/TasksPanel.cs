@@ -599,6 +599,8 @@ public class TasksPanel : MonoBehaviour {
 				Text descText = task.transform.Find ("Description").GetComponent<Text> ();
 				descText.color *= new Color (1, 1, 1, 0.5f);
 			} else {
+				task.transform.Find ("Play").gameObject.SetActive (true);
+				task.transform.Find ("Progressbar").gameObject.SetActive (true);
 				task.transform.Find ("Play").GetComponent<Button> ().onClick.AddListener (PlayGame);
 				// The progress bar shows currentValue/needValue. For example, 3 of 12 gives 0.25.
 				task.transform.Find ("Progressbar").GetComponent<Slider> ().value = (float)(ActiveTasks [i].currentValue * 1.0f / ActiveTasks [i].needValue * 1.0f);

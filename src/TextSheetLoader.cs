@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Holds the text sheet (Resources/Texts) and its per-id parameters (Resources/TextParams), and
-/// answers texts and fonts in the current language, "EN" until one is chosen.
+/// answers texts and fonts in the current language, "EN" (stored at start) until one is chosen.
 /// </summary>
 public class TextSheetLoader : MonoBehaviour {
 	public static TextSheetLoader Instance;
@@ -12,6 +12,7 @@ public class TextSheetLoader : MonoBehaviour {
 
 	void Awake () {
 		Instance = this;
+		if (!PlayerPrefs.HasKey("CurrentLanguage")) PlayerPrefs.SetString("CurrentLanguage", "EN");
 		fonts = GetComponent<FontsToLocs>();
 		TextAsset sheet = Resources.Load("Texts", typeof(TextAsset)) as TextAsset;
 		if (sheet != null) texts = GSFUJsonHelper.JsonArray<LanguageTexts>(sheet.text);
@@ -62,12 +63,13 @@ public class TextSheetLoader : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stores the language and re-sets every enabled label.
+	/// Stores the language and re-sets every enabled label and the player's level label.
 	/// </summary>
 	public void SetDefaultLanguage (string lang) {
 		PlayerPrefs.SetString("CurrentLanguage", lang);
 		foreach (LocalTextLoc label in FindObjectsOfType<LocalTextLoc>()) {
 			if (label.enabled) label.SetText();
 		}
+		if (PlayerLevelScript.Instance != null) PlayerLevelScript.Instance.ReSetLevelText();
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the phone's local notifications: it keeps what is pending (kind or channel, fire
-// time) in a list and logs each call, so what the game schedules can be read.
+// time) in a list and logs each call, so what the game schedules can be read. Like the phone, it
+// schedules nothing while the player has switched notifications off.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +20,12 @@ public class UseNotification : MonoBehaviour {
 		Instance = this;
 	}
 
+	// Nothing is scheduled while the settings' switch is off (a missing key counts as on).
 	void Schedule (string kind, double seconds) {
+		if (PlayerPrefs.GetInt("notifOn", 1) == 0) {
+			Debug.Log("notification: " + kind + " not scheduled, notifications are off");
+			return;
+		}
 		Notifications.RemoveAll(n => n.kind == kind);
 		Notifications.Add(new Pending { kind = kind, fireTime = UnbiasedTime.Instance.Now().AddSeconds(seconds) });
 		Debug.Log("notification: " + kind + " in " + (int)seconds + " s");

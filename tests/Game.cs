@@ -18,6 +18,8 @@ public static class Game
 		// varsGlob's connection check must never leave this machine.
 		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:9");
 		Environment.SetEnvironmentVariable("HTTPS_PROXY", "http://127.0.0.1:9");
+		// A test's own server on this machine is asked directly.
+		Environment.SetEnvironmentVariable("NO_PROXY", "127.0.0.1");
 		Debug.sink = Log.Add;
 		Scenes.Register();
 	}

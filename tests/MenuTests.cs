@@ -1,5 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -117,6 +125,7 @@ public class MenuTests
 		Click("TasksTabButton");
 		Assert.Matches(@"^23:59:\d\d$", Text("TasksTab/Task1/Timer"));
 		Assert.DoesNotContain("#", Text("TasksTab/Task1/Description"));
+		Assert.All(new[] { "t_0006", "t_0010", "t_0014", "t_0018", "t_0022", "t_0028" }, id => Assert.DoesNotContain("a match", TextSheetLoader.Instance.GetString(id)));
 		Assert.Equal(new[] { "DailyReward", "Task0", "Task1", "Task2", "Task3" }, UseNotification.Instance.Notifications.Select(n => n.kind).OrderBy(k => k));
 	}
 
@@ -138,22 +147,21 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void AnExpiredTaskGreysThenItsSlotRefills()
+	public void ExpiredAndFinishedTasksFreeTheirSlotsThenRefill()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		Save<Taskarium>("Taskarium", t => t.Tasks[0].expiredTime = UnbiasedTime.Instance.Now().AddSeconds(2));
 		Reload("Menu");
 		Wait(3);
-		Click("TasksTabButton");
-		Assert.Equal("Empty slot", Text("TasksTab/Task1/TaskName"));
-		Assert.False(Shown("TasksTab/Task1/Play"));
-		Assert.Matches(@"^00:29:\d\d$", Text("TasksTab/Task1/Timer"));
-		Save<Taskarium>("Taskarium", t => t.Tasks[0].expiredTime = UnbiasedTime.Instance.Now().AddSeconds(1));
-		Reload("Menu");
-		Wait(2);
 		Assert.Equal(3, Tasks.Tasks.Count(t => t.rank == TaskRank.Normal));
 		Assert.DoesNotContain(Tasks.Tasks, t => t.type == TaskType.Empty);
+		Save<Taskarium>("Taskarium", t => { t.Tasks[0].currentValue = t.Tasks[0].needValue; t.Tasks[0].expiredTime = UnbiasedTime.Instance.Now().AddMinutes(30).AddSeconds(3); });
+		Reload("Menu");
+		Click("TasksTabButton");
+		Assert.Equal(TaskType.Empty, Tasks.Tasks[0].type);
+		Assert.False(Shown("TasksTab/Task1/Play"));
+		Wait(4);
+		Assert.All(Enumerable.Range(1, 6), i => Assert.True(Shown("TasksTab/Task" + i + "/Play")));
 	}
 
 	[Fact]
@@ -212,14 +220,29 @@ public class MenuTests
 	public void RewardsHeldOfflineAreGivenOnReconnection()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		Save<Taskarium>("Taskarium", t => t.RewardOnConnect.Add(new SingleTask { type = TaskType.SecondTournierPlace, rank = TaskRank.Hard }));
-		UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
-		PlayerLoop.Step();
-		foreach (varsGlob check in UnityEngine.Object.FindObjectsOfType<varsGlob>()) check.StopAllCoroutines();
-		varsGlob.NetConnection = true;
-		try { Wait(0.1f); }
-		finally { varsGlob.NetConnection = false; }
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		using var server = new HttpListener { Prefixes = { url } };
+		server.Start();
+		Task.Run(async () => { while (server.IsListening) (await server.GetContextAsync()).Response.Close(); });
+		Environment.SetEnvironmentVariable("WWW_URL", url);
+		try
+		{
+			Reload("Menu");
+			for (int i = 0; i < 100 && Tasks.RewardOnConnect.Count > 0; i++)
+			{
+				Wait(3.1f);
+				Thread.Sleep(50);
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("WWW_URL", null);
+			varsGlob.NetConnection = false;
+		}
 		Assert.Empty(Tasks.RewardOnConnect);
 		Assert.Contains(Tasks.Rewards, r => r.type == TaskType.SecondTournierPlace && r.rank == TaskRank.Hard);
 	}
@@ -251,6 +274,33 @@ public class MenuTests
 		Reload("Menu");
 		Assert.Equal(TaskType.FirstTournierPlace, Tasks.RewardOnConnect.Single().type);
 		Assert.Equal(0, Progress.dailyScores);
+		CloseTasks();
+		Click("HallButton");
+		Assert.Equal("0", Find("PlayerFrame").transform.parent.Find("Scores").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void TheRoundCarriesOnAcrossARestart()
+	{
+		string save = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
+		string Heroes(string commands)
+		{
+			var start = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "Host"), "Menu") { RedirectStandardInput = true, RedirectStandardOutput = true };
+			start.Environment["HTTP_PROXY"] = start.Environment["HTTPS_PROXY"] = "http://127.0.0.1:9";
+			using Process host = Process.Start(start);
+			host.StandardInput.Write(commands);
+			host.StandardInput.Close();
+			host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+			return JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(save))["Heroes"].ToString();
+		}
+		PlayerLoop.Reset();
+		var progress = new GameProgress();
+		progress.tutorial[6] = progress.tutorial[7] = true;
+		PPSerialization.Save("Progress", progress, false);
+		File.WriteAllText(save, JsonConvert.SerializeObject(new Dictionary<string, string> { ["Progress"] = PlayerPrefs.GetString("Progress") }));
+		string before = Heroes("wait 600\nclick TasksPanel/Window/Close\nclick MainWindow/Play\nclick NewGame/Start\nwait 2\nclick Exit\nwait 2\nquit\n");
+		Assert.Equal(before, Heroes("wait 1\nquit\n"));
 	}
 
 	[Fact]
@@ -281,7 +331,6 @@ public class MenuTests
 	public void SettingsSwitchesAreSavedAndApplied()
 	{
 		StartDone("Menu");
-		Wait(0.5f);
 		CloseTasks();
 		Click("SettingsButton");
 		Click("Settings/Sound");
@@ -291,11 +340,14 @@ public class MenuTests
 		Click("Settings/Notifications");
 		Assert.DoesNotContain(Log, l => l.StartsWith("sound:"));
 		Assert.Empty(UseNotification.Instance.Notifications);
+		Reload("Menu");
+		Assert.DoesNotContain(Log, l => l.StartsWith("sound: music"));
+		Assert.Empty(UseNotification.Instance.Notifications);
+		CloseTasks();
+		Click("SettingsButton");
 		Click("Settings/Notifications");
 		Wait(0.5f);
 		Assert.Equal(new[] { "DailyReward", "FreeCoins", "FreeGems", "Task0", "Task1", "Task2", "Task3" }, UseNotification.Instance.Notifications.Select(n => n.kind).OrderBy(k => k));
-		Reload("Menu");
-		Assert.DoesNotContain(Log, l => l.StartsWith("sound: music"));
 	}
 
 	[Fact]
@@ -308,10 +360,10 @@ public class MenuTests
 		Assert.Equal(("Play", "EN main", 40), (play.text, play.font.name, play.fontSize));
 		Click("SettingsButton");
 		Click("NextFlag");
-		Click("NextFlag");
 		Assert.Equal("RU", PlayerPrefs.GetString("CurrentLanguage"));
 		Assert.Equal(("Играть", "RU main"), (play.text, play.font.name));
 		Assert.Equal("Звук", Text("Settings/Sound/Text"));
+		Assert.Equal("Уровень 1", Text("MainWindow/Player/PlayerLevelGroup/Level"));
 		Click("NextFlag");
 		Assert.Equal("Play", play.text);
 		Click("Settings/Close");

@@ -82,7 +82,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A real HTTP GET; HttpClient honours HTTP_PROXY and HTTPS_PROXY.</summary>
+	/// <summary>
+	/// A real HTTP GET; HttpClient honours HTTP_PROXY and HTTPS_PROXY. The environment variable
+	/// WWW_URL, when set, is asked instead of the url, so a server on this machine can answer.
+	/// </summary>
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -90,7 +93,7 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			request = client.GetStringAsync(url);
+			request = client.GetStringAsync(Environment.GetEnvironmentVariable("WWW_URL") ?? url);
 		}
 
 		public bool isDone => request.IsCompleted;
