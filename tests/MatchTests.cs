@@ -48,7 +48,6 @@ public class MatchTests
 	public void RollingBreedsAndHandsTheTurnToBothOpponents()
 	{
 		StartDone("playScene2");
-		Wait(0.1f);
 		Click("Play");
 		Assert.False(Shown("Canvas/Play"));
 		Wait(20);
@@ -62,7 +61,6 @@ public class MatchTests
 	public void BreedingAndPredatorsFollowTheHerdAndTheDogs()
 	{
 		StartDone("playScene2");
-		Wait(0.1f);
 		Herd(3, 0, 2, 0, 0);
 		Drop("bird", "goat");
 		Assert.Equal(5, Count("bird"));
@@ -90,7 +88,6 @@ public class MatchTests
 	public void DiceFacesFollowTheirWeights()
 	{
 		StartDone("playScene2");
-		Wait(0.1f);
 		var firstMove = Enumerable.Range(0, 300).Select(_ => Main.GetDiceSide(Main.dice1, Main.animalsList, string.Empty)).ToList();
 		Assert.All(firstMove, face => Assert.Contains(face, new[] { "bird", "goat", "pig" }));
 		Main.moveNumber = 1;
@@ -110,7 +107,6 @@ public class MatchTests
 	public void TradingUpAsksBeforeSpendingTheLastAnimal()
 	{
 		StartDone("playScene2");
-		Wait(0.1f);
 		Herd(Cost(0) + 1, 0, 0, 0, 0);
 		Click("Field/Animals/bird/buyNext");
 		Assert.Equal(1, Count("bird"));
@@ -137,7 +133,6 @@ public class MatchTests
 	public void DogsCostAGoatOrAHorse()
 	{
 		StartDone("playScene2");
-		Wait(0.1f);
 		Herd(0, 2, 0, 1, 0);
 		Click("DogsBuy/BuyDog1");
 		Assert.Equal(1, Count("goat"));
@@ -154,7 +149,6 @@ public class MatchTests
 	public void HighLevelOpponentsAlternate()
 	{
 		StartDone("playScene2", p => p.level = 6);
-		Wait(0.1f);
 		var ais = Main.enemyAIplayer.Select(e => e.transform.GetChild(0).GetComponent<enemyAI>()).ToList();
 		Assert.NotEqual(ais[0].HighLevel, ais[1].HighLevel);
 	}
@@ -163,7 +157,6 @@ public class MatchTests
 	public void AWinPaysCoinsScoreAndExperience()
 	{
 		StartDone("playScene2");
-		Wait(0.1f);
 		Main.moveNumber = 10;
 		int costs = 1, length = 1;
 		for (int i = 0; i < 4; i++) costs += length *= Cost(i);
@@ -189,7 +182,6 @@ public class MatchTests
 	public void VipWinsHalfAsManyCoinsMore()
 	{
 		StartDone("playScene2", p => p.VIPendTime = UnbiasedTime.Instance.Now().AddDays(1));
-		Wait(0.1f);
 		Main.moveNumber = 10;
 		Herd(1, 1, 1, 1, 1);
 		Assert.Equal(450, Progress.coins);
@@ -199,7 +191,6 @@ public class MatchTests
 	public void AnOpponentsFullSetLosesTheMatch()
 	{
 		StartDone("playScene2");
-		Wait(0.1f);
 		Main.moveNumber = 5;
 		enemyMainscript enemy = Main.enemyAIplayer[0].transform.GetChild(0).GetComponent<enemyMainscript>();
 		enemy.animalsList.ForEach(a => a.count = 1);
@@ -219,7 +210,6 @@ public class MatchTests
 			p.boosterCount = new[] { 0, 0, 5, 1 };
 			PPSerialization.Save("PlayerSettings", new PlayerSettingsSave { boostersInSlots = new[] { 3, 4 } }, false);
 		});
-		Wait(0.1f);
 		Click("Dog2Boost/BuyDog2");
 		Assert.Equal(0, Progress.boosterCount[3]);
 		Assert.True(Main.isDog2);
@@ -270,7 +260,6 @@ public class MatchTests
 	public void TaskPopupShowsOneRowPerTaskWithItsTimer()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		Reload("playScene2");
 		Click("Canvas/TasksButton");
 		var timers = Object.FindObjectsOfType<Text>().Where(t => t.name == "Timer").ToList();

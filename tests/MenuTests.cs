@@ -43,7 +43,6 @@ public class MenuTests
 	public void NewGameNamesTwoOpponentsAtThePlayersLevel()
 	{
 		StartDone("Menu", p => p.level = 4);
-		Wait(0.1f);
 		CloseTasks();
 		Click("MainWindow/Play");
 		Click("NewGame/Start");
@@ -57,7 +56,6 @@ public class MenuTests
 	public void BuyingAPackRaisesTheStockOrOpensTheShop()
 	{
 		StartDone("Menu", p => { p.coins = 150; p.gems = 20; });
-		Wait(0.1f);
 		CloseTasks();
 		Click("GuardsButton");
 		Click("Type1/Buy");
@@ -82,7 +80,6 @@ public class MenuTests
 	public void BoostersGoIntoUnlockedSlotsOnePerGroup()
 	{
 		StartDone("Menu", p => { p.level = 3; p.boosterCount = new[] { 2, 0, 1, 0 }; });
-		Wait(0.1f);
 		CloseTasks();
 		Assert.True(Shown("GuardsButton/HighlightPoint/Arrow"));
 		Click("GuardsButton");
@@ -102,7 +99,6 @@ public class MenuTests
 	public void LockedSlotShowsItsLevelAndTakesNothing()
 	{
 		StartDone("Menu", p => p.boosterCount = new[] { 2, 0, 0, 0 });
-		Wait(0.1f);
 		CloseTasks();
 		Click("GuardsButton");
 		Assert.Equal("From level 3", Text("Slot2/Locked/Lock"));
@@ -133,7 +129,6 @@ public class MenuTests
 	public void MatchProgressTurnsATaskIntoAReward()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		Save<Taskarium>("Taskarium", t => { t.Tasks.RemoveAll(x => x.type == TaskType.CoinsCollect); t.Tasks[0].type = TaskType.CoinsCollect; t.Tasks[0].needValue = 300; t.Rewards.Clear(); });
 		Reload("playScene2");
 		Main.moveNumber = 60;
@@ -168,7 +163,6 @@ public class MenuTests
 	public void TutorialRewardComesOnceThenTheDailyReward()
 	{
 		Start("Menu", p => p.tutorial[7] = false);
-		Wait(0.1f);
 		Assert.Equal("Tutorial bonus", Text("Reward1/TaskName"));
 		Assert.Equal("500", Text("Reward1/Value"));
 		Click("Reward1/Back");
@@ -182,7 +176,6 @@ public class MenuTests
 	public void DailyStreakCountsFiveDaysAndResetsAfterTenAway()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		int Day(int daysAgo, int day)
 		{
 			Save<DailyProgress>("DailyProgress", d => { d.lastDay = UnbiasedTime.Instance.Now().Date.AddDays(-daysAgo); d.currentDay = day; });
@@ -204,7 +197,6 @@ public class MenuTests
 	public void TakingRewardsPaysGemsVipAndBoosters()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		Save<Taskarium>("Taskarium", t => t.Rewards = new[] { RewardType.VIP, RewardType.DogBigTwo, RewardType.Gems }
 			.Select(r => new SingleReward { rewardType = r, rewardValue = 6, type = TaskType.WinsRow }).ToList());
 		Reload("Menu");
@@ -251,7 +243,6 @@ public class MenuTests
 	public void HallSortsHeroesAndThePlayerByDailyScore()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		CloseTasks();
 		Click("HallButton");
 		var scores = Enumerable.Range(1, 10).Select(i => int.Parse(Text("Place" + i + "/Scores"))).ToList();
@@ -264,7 +255,6 @@ public class MenuTests
 	public void HeroesGainScoreWithTimeAndAClosedRoundRewardsTheTopThree()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		int before = Load<HeroForHall[]>("Heroes").Sum(h => h.Scores);
 		Save<SaveManager.TimerStump>("TournierLastTime", t => t.stump = UnbiasedTime.Instance.Now().AddHours(-2));
 		Reload("Menu");
@@ -307,7 +297,6 @@ public class MenuTests
 	public void ExperienceOverflowsIntoLevels()
 	{
 		StartDone("Menu", p => p.experience = 400);
-		Wait(0.1f);
 		PlayerLevelScript.Instance.StartCoroutine(PlayerLevelScript.Instance.AddVisualExperience(300));
 		Assert.Equal((2, 200), (Progress.level, Progress.experience));
 		Wait(2);
@@ -321,7 +310,6 @@ public class MenuTests
 	public void PlayerNameIsCutTo12AndSaved()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		Commands.Type("PlayerName", "Maximilianus Long");
 		Assert.Equal("Maximilianus", Find("MainWindow/PlayerName").GetComponent<InputField>().text);
 		Assert.Equal("Maximilianus", PlayerPrefs.GetString("PlayerName"));
@@ -354,7 +342,6 @@ public class MenuTests
 	public void LanguageFlagsSwitchEveryLabel()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		CloseTasks();
 		Text play = Find("MainWindow/Play/Text").GetComponent<Text>();
 		Assert.Equal(("Play", "EN main", 40), (play.text, play.font.name, play.fontSize));
@@ -405,7 +392,6 @@ public class MenuTests
 	public void PriceLabelsRegisterAndOnlyLocalizeChangesThem()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		CloseTasks();
 		Assert.Equal(6, Purchaser.Instance.PriceLocalizers.Count);
 		Click("AddCoins");
@@ -422,7 +408,6 @@ public class MenuTests
 	public void MenuAnimationsRun()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		CloseTasks();
 		Transform cloud = Find("MainWindow/Cloud").transform;
 		float x = cloud.position.x;

@@ -44,7 +44,6 @@ public class RulesTests
 	public void RewardAndTaskValuesFallInTheirDifficultyBand()
 	{
 		StartDone("Menu");
-		Wait(0.1f);
 		var panel = UnityEngine.Object.FindObjectOfType<TasksPanel>();
 		int Reward(int from, int to, TaskSubDifficult level) =>
 			(int)Call(panel, "RandomRewardValue", new RewardVariables { rewardValueFrom = from, rewardValueTo = to }, level);
