@@ -52,15 +52,22 @@ public static class Commands
 		return null;
 	}
 
+	/// <summary>The object, or null (and the refusal logged) when an overlay covers it.</summary>
+	static GameObject Uncovered(GameObject go, string path)
+	{
+		GameObject cover = go == null ? null : CoveredBy(go);
+		if (cover == null) return go;
+		Debug.Log("click refused: " + path + " is under " + PathOf(cover.transform));
+		return null;
+	}
+
 	/// <summary>A Button's onClick, or flips a Toggle, unless an overlay covers it; then one frame runs.</summary>
 	public static void Click(string path)
 	{
-		GameObject go = Find(path);
-		GameObject cover = go == null ? null : CoveredBy(go);
+		GameObject go = Uncovered(Find(path), path);
 		try
 		{
-			if (cover != null) Debug.Log("click refused: " + path + " is under " + PathOf(cover.transform));
-			else if (go?.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
+			if (go?.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
 			else if (go?.GetComponent<Toggle>() is Toggle toggle && toggle.interactable) toggle.isOn = !toggle.isOn;
 			else if (go != null) Debug.Log("nothing to click at " + path);
 		}
@@ -70,7 +77,7 @@ public static class Commands
 
 	public static void Type(string path, string text)
 	{
-		if (Find(path)?.GetComponent<InputField>() is InputField input)
+		if (Uncovered(Find(path), path)?.GetComponent<InputField>() is InputField input)
 		{
 			input.text = text;
 			input.onEndEdit.Invoke(input.text);

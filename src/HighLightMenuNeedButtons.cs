@@ -1,8 +1,10 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
 /// Arrows that point at menu buttons needing attention: the inventory button while
-/// "HighlightGuards" is above 0, the tasks button while "HighlightTasks" is.
+/// "HighlightGuards" is above 0, the tasks button while "HighlightTasks" is. Each value is the
+/// seconds its arrow still shows, counted down while the menu runs.
 /// </summary>
 public class HighLightMenuNeedButtons : MonoBehaviour {
 	public static HighLightMenuNeedButtons Instance;
@@ -19,6 +21,17 @@ public class HighLightMenuNeedButtons : MonoBehaviour {
 
 	void Start () {
 		ReSetPoints();
+		StartCoroutine(CountDown());
+	}
+
+	IEnumerator CountDown() {
+		while (true) {
+			yield return new WaitForSecondsRealtime(1);
+			foreach (string key in new[] { "HighlightGuards", "HighlightTasks" }) {
+				if (PlayerPrefs.GetInt(key) > 0) PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key) - 1);
+			}
+			ReSetPoints();
+		}
 	}
 
 	public void ReSetPoints() {

@@ -51,6 +51,7 @@ public class TasksPanel : MonoBehaviour {
 	[SerializeField] private Taskarium taskarium;
 	[SerializeField] private mainMenu menu;
 	float yStepRewards = 0;
+	List<Coroutine> taskTimers = new List<Coroutine> ();
 	/// <summary>
 	/// Runs before any Start so that ActiveTasks, Rewards and the task rows are filled from storage
 	/// before other objects read them.
@@ -301,8 +302,8 @@ public class TasksPanel : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Walks backwards so the index stays valid if RemoveTask deletes entries. Empty placeholders
-	/// are excluded, so a finished slot pays out only once.
+	/// Walks backwards, and starts again from the end after each removal, because RemoveTask
+	/// re-sorts the list. Empty placeholders are excluded, so a finished slot pays out only once.
 	/// </summary>
 	void CheckTasksComplete() {
 		for (int i = ActiveTasks.Count - 1; i >= 0; i--) {
@@ -312,6 +313,7 @@ public class TasksPanel : MonoBehaviour {
 				}
 				GenerateReward (ActiveTasks [i]);
 				RemoveTask (i);
+				i = ActiveTasks.Count;
 			}
 		}
 	}
@@ -561,12 +563,13 @@ public class TasksPanel : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// StopAllCoroutines halts the per-row timer coroutines before new ones start. It also stops
-	/// any other coroutine on this component, including the notification and connection loops
-	/// started in Start.
+	/// Stops the per-row timer coroutines before new ones start. The notification and connection
+	/// loops started in Start keep running.
 	/// </summary>
 	void SetTasksObjects() {
-		StopAllCoroutines ();
+		foreach (Coroutine timer in taskTimers)
+			StopCoroutine (timer);
+		taskTimers.Clear ();
 		for (int i = 0; i < ActiveTasks.Count; i++) {
 			// Requires at least as many rows in TaskObjects as ActiveTasks entries.
 			GameObject task = TaskObjects [i];
@@ -695,7 +698,7 @@ public class TasksPanel : MonoBehaviour {
 			// LocalTextLoc is disabled afterwards so the replacement stays.
 			task.transform.Find ("Description").GetComponent<Text> ().text = task.transform.Find ("Description").GetComponent<LocalTextLoc> ().CurrentText.Replace ("#", ActiveTasks [i].needValue.ToString ());
 			task.transform.Find ("Description").GetComponent<LocalTextLoc> ().enabled = false;
-			StartCoroutine (TaskTimerUpdate (task.transform.Find ("Timer").GetComponent<Text> (), ActiveTasks [i]));
+			taskTimers.Add (StartCoroutine (TaskTimerUpdate (task.transform.Find ("Timer").GetComponent<Text> (), ActiveTasks [i])));
 		}
 
 		ResortTasks ();

@@ -63,7 +63,8 @@ public class TextSheetLoader : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stores the language and re-sets every enabled label and the player's level label.
+	/// Stores the language and re-sets every enabled label, the player's level label and the
+	/// task and reward rows, whose descriptions are drawn once with their counts.
 	/// </summary>
 	public void SetDefaultLanguage (string lang) {
 		PlayerPrefs.SetString("CurrentLanguage", lang);
@@ -71,5 +72,6 @@ public class TextSheetLoader : MonoBehaviour {
 			if (label.enabled) label.SetText();
 		}
 		if (PlayerLevelScript.Instance != null) PlayerLevelScript.Instance.ReSetLevelText();
+		if (TasksPanel.Instance != null) TasksPanel.Instance.RefreshTaskarium();
 	}
 }

@@ -109,6 +109,22 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheInventoryArrowCountsDownAndStaysOffOnceTheSlotIsFilled()
+	{
+		StartDone("Menu", p => p.boosterCount = new[] { 2, 0, 0, 0 });
+		CloseTasks();
+		Assert.True(Shown("GuardsButton/HighlightPoint/Arrow"));
+		Click("GuardsButton");
+		Click("Type1");
+		Click("Slot1");
+		Click("Guards/Window/Close");
+		Wait(20);
+		Assert.False(Shown("GuardsButton/HighlightPoint/Arrow"));
+		Reload("Menu");
+		Assert.False(Shown("GuardsButton/HighlightPoint/Arrow"));
+	}
+
+	[Fact]
 	public void TaskSlotsFillWithDistinctTasksAndScheduleNotifications()
 	{
 		StartDone("Menu");
@@ -123,21 +139,30 @@ public class MenuTests
 		Assert.DoesNotContain("#", Text("TasksTab/Task1/Description"));
 		Assert.All(new[] { "t_0006", "t_0010", "t_0014", "t_0018", "t_0022", "t_0028" }, id => Assert.DoesNotContain("a match", TextSheetLoader.Instance.GetString(id)));
 		Assert.Equal(new[] { "DailyReward", "Task0", "Task1", "Task2", "Task3" }, UseNotification.Instance.Notifications.Select(n => n.kind).OrderBy(k => k));
+		// Back a day later: the expired tasks are replaced just after Start, and every channel is still scheduled.
+		Save<Taskarium>("Taskarium", t => t.Tasks.ForEach(x => x.expiredTime = UnbiasedTime.Instance.Now().AddDays(-1)));
+		Reload("Menu");
+		Assert.Equal(new[] { "DailyReward", "Task0", "Task1", "Task2", "Task3" }, UseNotification.Instance.Notifications.Select(n => n.kind).OrderBy(k => k));
 	}
 
 	[Fact]
 	public void MatchProgressTurnsATaskIntoAReward()
 	{
 		StartDone("Menu");
-		Save<Taskarium>("Taskarium", t => { t.Tasks.RemoveAll(x => x.type == TaskType.CoinsCollect); t.Tasks[0].type = TaskType.CoinsCollect; t.Tasks[0].needValue = 300; t.Rewards.Clear(); });
+		Save<Taskarium>("Taskarium", t =>
+		{
+			t.Tasks.ForEach(x => x.type = TaskType.FirstTournierPlace);
+			(t.Tasks[0].type, t.Tasks[0].needValue, t.Tasks[1].type, t.Tasks[1].needValue) = (TaskType.CoinsCollect, 300, TaskType.TotalBirdCollect, 1);
+			t.Rewards.Clear();
+		});
 		Reload("playScene2");
 		Main.moveNumber = 60;
 		Herd(1, 1, 1, 1, 1);
 		Assert.Equal(300, Tasks.Tasks.First(t => t.type == TaskType.CoinsCollect).currentValue);
 		Click("Won/Menu");
 		Wait(1);
-		Assert.Equal(TaskType.CoinsCollect, Tasks.Rewards.Single().type);
-		Assert.DoesNotContain(Tasks.Tasks, t => t.type == TaskType.CoinsCollect);
+		Assert.Equal(new[] { TaskType.CoinsCollect, TaskType.TotalBirdCollect }, Tasks.Rewards.Select(r => r.type).OrderBy(t => t));
+		Assert.DoesNotContain(Tasks.Tasks, t => t.type == TaskType.CoinsCollect || t.type == TaskType.TotalBirdCollect);
 		Assert.Contains("analytics: CoinsCollect", Log);
 	}
 
@@ -212,7 +237,14 @@ public class MenuTests
 	public void RewardsHeldOfflineAreGivenOnReconnection()
 	{
 		StartDone("Menu");
-		Save<Taskarium>("Taskarium", t => t.RewardOnConnect.Add(new SingleTask { type = TaskType.SecondTournierPlace, rank = TaskRank.Hard }));
+		Save<Taskarium>("Taskarium", t =>
+		{
+			t.RewardOnConnect.Add(new SingleTask { type = TaskType.SecondTournierPlace, rank = TaskRank.Hard });
+			t.Tasks[0].expiredTime = UnbiasedTime.Instance.Now().AddSeconds(1);
+		});
+		// Offline, a task runs out and refills with the menu open.
+		Reload("Menu");
+		Wait(2);
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
@@ -223,7 +255,6 @@ public class MenuTests
 		Environment.SetEnvironmentVariable("WWW_URL", url);
 		try
 		{
-			Reload("Menu");
 			for (int i = 0; i < 100 && Tasks.RewardOnConnect.Count > 0; i++)
 			{
 				Wait(3.1f);
@@ -310,6 +341,9 @@ public class MenuTests
 	public void PlayerNameIsCutTo12AndSaved()
 	{
 		StartDone("Menu");
+		Commands.Type("PlayerName", "Maximilian t");
+		Assert.Contains("click refused: PlayerName is under Canvas/TasksPanel/Window", Log);
+		CloseTasks();
 		Commands.Type("PlayerName", "Maximilianus Long");
 		Assert.Equal("Maximilianus", Find("MainWindow/PlayerName").GetComponent<InputField>().text);
 		Assert.Equal("Maximilianus", PlayerPrefs.GetString("PlayerName"));
@@ -351,6 +385,13 @@ public class MenuTests
 		Assert.Equal(("Играть", "RU main"), (play.text, play.font.name));
 		Assert.Equal("Звук", Text("Settings/Sound/Text"));
 		Assert.Equal("Уровень 1", Text("MainWindow/Player/PlayerLevelGroup/Level"));
+		Click("Settings/Close");
+		Click("TasksButton");
+		Assert.Matches(@"^(?=.*\p{IsCyrillic})(?=.*\d)[^A-Za-z#]+$", Text("TasksTab/Task1/Description"));
+		Click("RewardsTabButton");
+		Assert.Equal("Нажмите, чтобы забрать награду", Text("Reward1/Description"));
+		CloseTasks();
+		Click("SettingsButton");
 		Click("NextFlag");
 		Assert.Equal("Play", play.text);
 		Click("Settings/Close");
