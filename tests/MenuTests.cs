@@ -96,27 +96,20 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void LockedSlotShowsItsLevelAndTakesNothing()
+	public void LockedSlotTakesNothingAndTheArrowCountsDownOnceTheOpenSlotIsFilled()
 	{
 		StartDone("Menu", p => p.boosterCount = new[] { 2, 0, 0, 0 });
 		CloseTasks();
+		Assert.True(Shown("GuardsButton/HighlightPoint/Arrow"));
 		Click("GuardsButton");
 		Assert.Equal("From level 3", Text("Slot2/Locked/Lock"));
 		Assert.False(Shown("Slot1/Locked"));
 		Click("Type1");
 		Click("Slot2");
 		Assert.Equal(new[] { 0, 0 }, Slots);
-	}
-
-	[Fact]
-	public void TheInventoryArrowCountsDownAndStaysOffOnceTheSlotIsFilled()
-	{
-		StartDone("Menu", p => p.boosterCount = new[] { 2, 0, 0, 0 });
-		CloseTasks();
-		Assert.True(Shown("GuardsButton/HighlightPoint/Arrow"));
-		Click("GuardsButton");
 		Click("Type1");
 		Click("Slot1");
+		Assert.Equal(new[] { 1, 0 }, Slots);
 		Click("Guards/Window/Close");
 		Wait(20);
 		Assert.False(Shown("GuardsButton/HighlightPoint/Arrow"));
