@@ -53,8 +53,9 @@ public class PlayerLevelScript : MonoBehaviour {
 		int showExp = currentExp;
 		for(int i = 0; i < steps; i++) {
 			yield return new WaitForSecondsRealtime(timer/steps);
-			// Integer division drops the remainder. The final step snaps to finalExp.
-			showExp += addExp / steps;
+			// Integer division drops the remainder. The final step snaps to finalExp before the
+			// level check, so a level crossed by the remainder is still shown.
+			showExp += i == steps - 1 ? finalExp - showExp : addExp / steps;
 			if(showExp > needExp) {
 				showExp -= needExp;
 				finalExp -= needExp;
@@ -62,7 +63,6 @@ public class PlayerLevelScript : MonoBehaviour {
 				needExp = CalculateLevelExperience(currentLvl);
 				PlayerLevel.text = textForLevel.Replace("#", currentLvl.ToString());
 			}
-			if(i == steps - 1 && showExp != finalExp ) showExp += finalExp - showExp;
 			PlayerExp.text = "" + showExp + "/" + needExp;
 			PlayerExpBar.fillAmount = (float)showExp/ (float)needExp;
 		}

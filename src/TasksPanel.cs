@@ -187,6 +187,8 @@ public class TasksPanel : MonoBehaviour {
 			}
 			GenerateRewardWithSave (singleTask);
 
+		} else {
+			PPSerialization.Save ("DailyProgress", dailyProgress, true);
 		}
 	}
 	/// <summary>
@@ -604,6 +606,7 @@ public class TasksPanel : MonoBehaviour {
 			} else {
 				task.transform.Find ("Play").gameObject.SetActive (true);
 				task.transform.Find ("Progressbar").gameObject.SetActive (true);
+				task.transform.Find ("Play").GetComponent<Button> ().onClick.RemoveListener (PlayGame);
 				task.transform.Find ("Play").GetComponent<Button> ().onClick.AddListener (PlayGame);
 				// The progress bar shows currentValue/needValue. For example, 3 of 12 gives 0.25.
 				task.transform.Find ("Progressbar").GetComponent<Slider> ().value = (float)(ActiveTasks [i].currentValue * 1.0f / ActiveTasks [i].needValue * 1.0f);

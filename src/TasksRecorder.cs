@@ -219,7 +219,7 @@ public class TasksRecorder : MonoBehaviour
     }
     /// <summary>
     /// Toggles the popup: opening runs the fade routine and asks it to fade after 1 s; closing
-    /// while open stops it at once.
+    /// while open stops it at once and drops that pending request.
     /// </summary>
     public void TemporarilyShowTasks()
     {
@@ -234,6 +234,7 @@ public class TasksRecorder : MonoBehaviour
             showBreaker = true;
             // Throws if the popup was activated some other way and timeShow is still null.
             StopCoroutine(timeShow);
+            CancelInvoke("hideIt");
             ShowGroup.SetActive(false);
         }
     }

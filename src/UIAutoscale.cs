@@ -7,9 +7,8 @@ public class UIAutoscale : MonoBehaviour
 {
     void Start()
     {
-        Resolution curRes = Screen.currentResolution;
-        float koefX = curRes.width / 1080f;
-        float koefY = curRes.height / 1920f;
+        float koefX = Screen.width / 1080f;
+        float koefY = Screen.height / 1920f;
         transform.localScale = new Vector3(koefX, koefY, 1);
     }
 }

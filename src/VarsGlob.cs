@@ -43,6 +43,7 @@ public class varsGlob : MonoSingleton<varsGlob>
 	    yield return www;
 	    // Any request error counts as offline.
 	    NetConnection = (string.IsNullOrEmpty(www.error));
+	    www.Dispose ();
 	    yield return new WaitForSecondsRealtime (3);
 	}
     }

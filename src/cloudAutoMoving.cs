@@ -8,7 +8,7 @@ public class cloudAutoMoving : MonoBehaviour
 
   void Start()
   {
-    screenWidth = Screen.currentResolution.width;
+    screenWidth = Screen.width;
   }
   /// <summary>
   /// Moves right at speed units per second, independent of frame rate.

@@ -27,7 +27,7 @@ public class dice : MonoBehaviour {
 		Transform lastVariant = transform;
 		backImage.enabled = true;
 		for (int i=0; i < 7; i++) {
-			int randomId = UnityEngine.Random.Range (0, variants.Count-1);
+			int randomId = UnityEngine.Random.Range (0, variants.Count);
 			if ( variants[randomId] != lastVariant ){
 				// The seventh flashed face is never _id, so the final reveal always changes the
 				// picture.

@@ -105,9 +105,9 @@ public class enemyAI : MonoBehaviour {
 							// Keeps a reserve of 5 × cost of animal 1.
 							int topCount = thisMainscript.Prime.animalsList [i].exchangeCost * 5;
 							int cycleCounter = 0;
-							if (tempAnimal.count - topCount > thisMainscript.Prime.animalsList [1].exchangeCost * (thisMainscript.Prime.animalsList [2].exchangeCost * 2 + 1 - thisMainscript.Prime.animalsList [2].count) && thisMainscript.Prime.animalsList [2].count == 0)
+							if (tempAnimal.count - topCount > thisMainscript.Prime.animalsList [1].exchangeCost * (thisMainscript.Prime.animalsList [2].exchangeCost * 2 + 1 - thisMainscript.animalsList [2].count) && thisMainscript.animalsList [2].count == 0)
 								
-								cycleCounter = thisMainscript.Prime.animalsList [1].exchangeCost * (thisMainscript.Prime.animalsList [2].exchangeCost * 2 + 1 - thisMainscript.Prime.animalsList [2].count - topCount) / thisMainscript.Prime.animalsList [1].exchangeCost;
+								cycleCounter = thisMainscript.Prime.animalsList [1].exchangeCost * (thisMainscript.Prime.animalsList [2].exchangeCost * 2 + 1 - thisMainscript.animalsList [2].count) / thisMainscript.Prime.animalsList [1].exchangeCost;
 							else if (thisMainscript.isDog2 && tempAnimal.count > topCount) {   //normal exchange 
 								cycleCounter = (tempAnimal.count - topCount) / thisMainscript.Prime.animalsList [i].exchangeCost;
 							}

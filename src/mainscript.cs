@@ -557,7 +557,7 @@ public class mainscript : MonoBehaviour {
 		{
 			animalsList[GetAnimalId("horse")].count --;
 			BoostDog(2);
-			Dog2Boost.transform.GetChild(Dog1Boost.transform.childCount-1).gameObject.SetActive(false);
+			Dog2Boost.transform.GetChild(Dog2Boost.transform.childCount-1).gameObject.SetActive(false);
 			progressBar.GetComponent<progressBarScript>().StartRecount();
 		}
 		UpdateCounters();
@@ -750,7 +750,7 @@ public class mainscript : MonoBehaviour {
 				Dogs.transform.GetChild(1).Find("back").gameObject.SetActive(false);
 				Dogs.transform.GetChild(1).Find("back_none").gameObject.SetActive(true);
 				StartCoroutine(Animals.ShowCross(Dogs.transform.GetChild(1).Find("cross").gameObject));
-				Dog2Boost.transform.GetChild(Dog1Boost.transform.childCount-1).gameObject.SetActive(true);
+				Dog2Boost.transform.GetChild(Dog2Boost.transform.childCount-1).gameObject.SetActive(true);
 
 				if(MovePets != null){
 					MovePets.AnimateObject(3);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -98,6 +99,17 @@ public class MatchTests
 		Herd(60, 0, 0, 0, 0);
 		var crowded = Enumerable.Range(0, 600).Select(_ => Main.GetDiceSide(Main.dice1, Main.animalsList, string.Empty)).ToList();
 		Assert.True(crowded.Count(f => f == "bird") < later.Count(f => f == "bird") / 2);
+		var flashed = new HashSet<string>();
+		for (int drop = 0; drop < 5; drop++)
+		{
+			Main.StartCoroutine(Main.dice2.SetDrop("bird"));
+			for (int frame = 0; frame < 50; frame++)
+			{
+				Wait(0.02f);
+				flashed.UnionWith(Main.dice2.variants.Where(v => v.gameObject.activeSelf).Select(v => v.name));
+			}
+		}
+		Assert.Contains("horse", flashed);
 		Main.StartCoroutine(Main.dice2.SetDrop("horse"));
 		Wait(1);
 		Assert.True(Shown("Field/dice2/horse"));
@@ -151,6 +163,13 @@ public class MatchTests
 		StartDone("playScene2", p => p.level = 6);
 		var ais = Main.enemyAIplayer.Select(e => e.transform.GetChild(0).GetComponent<enemyAI>()).ToList();
 		Assert.NotEqual(ais[0].HighLevel, ais[1].HighLevel);
+		enemyAI hard = ais.Single(ai => ai.HighLevel);
+		enemyMainscript enemy = hard.GetComponent<enemyMainscript>();
+		enemy.animalsList[1].count = 60;
+		Herd(0, 0, 3, 0, 0);
+		hard.TryExchange();
+		Wait(2);
+		Assert.InRange(enemy.animalsList[1].count, 1, 40);
 	}
 
 	[Fact]

@@ -82,6 +82,9 @@ public class MenuTests
 		StartDone("Menu", p => { p.level = 3; p.boosterCount = new[] { 2, 0, 1, 0 }; });
 		CloseTasks();
 		Assert.True(Shown("GuardsButton/HighlightPoint/Arrow"));
+		Reload("Menu");
+		Assert.InRange(PlayerPrefs.GetInt("HighlightGuards"), 1, 20);
+		CloseTasks();
 		Click("GuardsButton");
 		Click("Type1");
 		Click("Slot1");

@@ -246,6 +246,8 @@ namespace UnityEngine
 
 		public void CancelInvoke() => Scene.invokes.RemoveAll(i => i.owner == (object)this);
 
+		public void CancelInvoke(string methodName) => Scene.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
+
 		public static void print(object message) => Debug.Log(message);
 	}
 }

@@ -86,7 +86,7 @@ namespace UnityEngine
 	/// A real HTTP GET; HttpClient honours HTTP_PROXY and HTTPS_PROXY. The environment variable
 	/// WWW_URL, when set, is asked instead of the url, so a server on this machine can answer.
 	/// </summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<string> request;
@@ -99,5 +99,7 @@ namespace UnityEngine
 		public bool isDone => request.IsCompleted;
 		public string error => !request.IsCompleted || request.IsCompletedSuccessfully ? null : request.Exception?.GetBaseException().Message ?? "cancelled";
 		public string text => request.IsCompletedSuccessfully ? request.Result : string.Empty;
+		// The request holds no native handle here, so there is nothing to release.
+		public void Dispose() { }
 	}
 }

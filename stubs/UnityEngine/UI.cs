@@ -8,6 +8,7 @@ namespace UnityEngine.Events
 	{
 		readonly List<Action> listeners = new List<Action>();
 		public void AddListener(Action call) => listeners.Add(call);
+		public void RemoveListener(Action call) => listeners.Remove(call);
 		public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
 	}
 

@@ -61,14 +61,10 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
-	public struct Resolution
-	{
-		public int width, height;
-	}
-
 	public static class Screen
 	{
-		public static Resolution currentResolution => new Resolution { width = 1080, height = 1920 };
+		public static int width => 1080;
+		public static int height => 1920;
 	}
 
 	public static class Mathf
