@@ -110,7 +110,7 @@ public class HallOfFame : MonoBehaviour {
 		for(int i = 0; i < heroes.Length; i++) {
 			heroes[i] = new HeroForHall();
 			heroes[i].FullName = Names.Instance.NewRandomName();
-			heroes[i].Lucky = (int)UnityEngine.Random.Range(1, 55);
+			heroes[i].Lucky = UnityEngine.Random.Range(1, 55);
 			heroes[i].Level = UnityEngine.Random.Range(1,100);
 			heroes[i].VIP = UnityEngine.Random.Range(1,100) >= 80;
 			heroes[i].Scores = 0;

@@ -64,7 +64,7 @@ public class PlayerLevelScript : MonoBehaviour {
 				PlayerLevel.text = textForLevel.Replace("#", currentLvl.ToString());
 			}
 			PlayerExp.text = "" + showExp + "/" + needExp;
-			PlayerExpBar.fillAmount = (float)showExp/ (float)needExp;
+			PlayerExpBar.fillAmount = (float)showExp/ needExp;
 		}
 	}
 
@@ -75,7 +75,7 @@ public class PlayerLevelScript : MonoBehaviour {
 		int lastExp = CalculateLevelExperience(lvl);
 		PlayerLevel.text = textForLevel.Replace("#", lvl.ToString());
 		PlayerExp.text = "" + exp + "/" + lastExp;
-		PlayerExpBar.fillAmount = (float)exp/ (float)lastExp;
+		PlayerExpBar.fillAmount = (float)exp/ lastExp;
 		yield break;
 	}
 

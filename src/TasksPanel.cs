@@ -426,7 +426,7 @@ public class TasksPanel : MonoBehaviour {
 	void MakeRewardsPoses() {
 		if (Rewards.Count > rewardPos.Count) {
 			for (int i = (rewardPos.Count - 1); i < Rewards.Count; i++) {
-				GameObject rewardGO = Instantiate (rewardPos [i].gameObject, rewardPos [i]) as GameObject;
+				GameObject rewardGO = Instantiate (rewardPos [i].gameObject, rewardPos [i]);
 				rewardGO.transform.position = rewardGO.transform.position + new Vector3 (0, rewardPos [i].position.y - rewardPos [i-1].position.y, 0);
 				rewardPos.Add (rewardGO.transform);
 			}
@@ -609,7 +609,7 @@ public class TasksPanel : MonoBehaviour {
 				task.transform.Find ("Play").GetComponent<Button> ().onClick.RemoveListener (PlayGame);
 				task.transform.Find ("Play").GetComponent<Button> ().onClick.AddListener (PlayGame);
 				// The progress bar shows currentValue/needValue. For example, 3 of 12 gives 0.25.
-				task.transform.Find ("Progressbar").GetComponent<Slider> ().value = (float)(ActiveTasks [i].currentValue * 1.0f / ActiveTasks [i].needValue * 1.0f);
+				task.transform.Find ("Progressbar").GetComponent<Slider> ().value = ActiveTasks [i].currentValue * 1.0f / ActiveTasks [i].needValue;
 			}
 
 			switch (ActiveTasks [i].type) {

@@ -195,7 +195,7 @@ public class TasksRecorder : MonoBehaviour
             else
             {
                 // Progress is current over needed; a needValue of zero yields infinity or NaN.
-                _object.transform.Find("Progressbar").GetComponent<Slider>().value = (float)ActiveTasks[i].currentValue/ (float)ActiveTasks[i].needValue;
+                _object.transform.Find("Progressbar").GetComponent<Slider>().value = (float)ActiveTasks[i].currentValue/ ActiveTasks[i].needValue;
             }
             TaskObjects.Add(_object);
             StartCoroutine(TaskTimerUpdate(_object.transform.Find("Timer").GetComponent<Text>(),ActiveTasks[i]));

@@ -111,9 +111,9 @@ public class UIGoldValueAnimator : MonoBehaviour
         {
             // Multiplying before dividing keeps whole numbers, e.g. 300*7/20 = 105, but large
             // maxNumber can overflow int.
-            text.text = "" + (int)(maxNumber*i/steps);
+            text.text = "" + maxNumber*i/steps;
             SoundController.instanse.Play_coin_score();
-            yield return new WaitForSecondsRealtime(addIterationTime / (float)steps);
+            yield return new WaitForSecondsRealtime(addIterationTime / steps);
         }
         text.text = maxNumber.ToString();
         // While premium time remains, the total rises by half (200 becomes 300) and the badge
@@ -129,10 +129,10 @@ public class UIGoldValueAnimator : MonoBehaviour
 
             for (int i = 0; i<tempSteps; i++)
             {
-                float stepScale = newScale + (2f - newScale)*((float)(tempSteps-i)/(float)tempSteps);
+                float stepScale = newScale + (2f - newScale)*((float)(tempSteps-i)/tempSteps);
                 VIPobj.localScale = new Vector3(stepScale, stepScale, stepScale);
-                VIPimage.color += new Color(0, 0, 0, 1f / (float)tempSteps);
-                yield return new WaitForSecondsRealtime(tempTimer / (float)tempSteps);
+                VIPimage.color += new Color(0, 0, 0, 1f / tempSteps);
+                yield return new WaitForSecondsRealtime(tempTimer / tempSteps);
             }
             text.text = maxNumber.ToString();
             VIPobj.localScale = new Vector3(newScale, newScale, newScale);

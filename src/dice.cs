@@ -89,7 +89,7 @@ public class dice : MonoBehaviour {
 				break;
 			}
 		}
-		GameObject flyObj = Instantiate (variants [_id].gameObject, variants [_id].position, variants [_id].rotation, variants [_id].parent) as GameObject;
+		GameObject flyObj = Instantiate (variants [_id].gameObject, variants [_id].position, variants [_id].rotation, variants [_id].parent);
 		Image flyImage = flyObj.GetComponent<Image> ();
 		RectTransform flyRect = flyObj.GetComponent<RectTransform> ();
 		// The clone starts 0.5 less opaque and loses another 0.5 over the steps.

@@ -62,10 +62,10 @@ public class enemyMainscript : MonoBehaviour
             }
         }
 
-        GameObject animal1 = (GameObject) Instantiate(_dice1.variants[_id1].gameObject,
+        GameObject animal1 = Instantiate(_dice1.variants[_id1].gameObject,
             _dice1.variants[_id1].transform.position, _dice1.variants[_id1].transform.rotation,
             forNewAnimal);
-        GameObject animal2 = (GameObject) Instantiate(_dice2.variants[_id2].gameObject,
+        GameObject animal2 = Instantiate(_dice2.variants[_id2].gameObject,
             _dice2.variants[_id2].transform.position, _dice2.variants[_id2].transform.rotation,
             forNewAnimal);
 
@@ -465,7 +465,7 @@ public class enemyMainscript : MonoBehaviour
                 drop2 = "goat";
             }
             else
-            if (Tutorial.Instance.progress.tutorial[6] && (float)currentAI.totalHaveScores() / (float)currentAI.totalNeedScores() > 0.5f)
+            if (Tutorial.Instance.progress.tutorial[6] && (float)currentAI.totalHaveScores() / currentAI.totalNeedScores() > 0.5f)
             {
                 drop2 = "bear";
                 drop1 = "fox";

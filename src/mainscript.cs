@@ -312,8 +312,8 @@ public class mainscript : MonoBehaviour {
 				break;
 			}
 		}
-		GameObject animal1 = Instantiate(_dice1.variants[_id1].gameObject, _dice1.variants[_id1].transform.position, _dice1.variants[_id1].transform.rotation, forNewAnimal) as GameObject;
-		GameObject animal2 = Instantiate (_dice2.variants[_id2].gameObject, _dice2.variants[_id2].transform.position, _dice2.variants[_id2].transform.rotation, forNewAnimal) as GameObject;
+		GameObject animal1 = Instantiate(_dice1.variants[_id1].gameObject, _dice1.variants[_id1].transform.position, _dice1.variants[_id1].transform.rotation, forNewAnimal);
+		GameObject animal2 = Instantiate (_dice2.variants[_id2].gameObject, _dice2.variants[_id2].transform.position, _dice2.variants[_id2].transform.rotation, forNewAnimal);
 
 		float _timer = 0.6f * varsGlob.animationSpeedModifier;
 		if(_timer < 0.2f)
@@ -351,7 +351,7 @@ public class mainscript : MonoBehaviour {
 	{
 		// FlyAnimalToPlace flies a duplicate and destroys only that duplicate, so the caller may
 		// destroy animalObj right away.
-		GameObject flyObj = Instantiate(animalObj, animalObj.transform.position, animalObj.transform.rotation, animalObj.transform.parent) as GameObject;
+		GameObject flyObj = Instantiate(animalObj, animalObj.transform.position, animalObj.transform.rotation, animalObj.transform.parent);
 		Image flyImage = flyObj.GetComponent<Image>();
 		RectTransform flyRect = flyObj.GetComponent<RectTransform>();
 		// The copy starts half transparent. It fades another 0.5 and shrinks to zero scale over
@@ -1003,7 +1003,7 @@ public class mainscript : MonoBehaviour {
 				addedCosts += needCost;
 		}
 
-		float newProgress = (float)collectedCosts/(float)addedCosts;
+		float newProgress = (float)collectedCosts/addedCosts;
 
 		// The fill layer is chosen by direction so a loss and a gain look different, then reset to
 		// the plain fill after _timer.
@@ -1160,7 +1160,7 @@ public class mainscript : MonoBehaviour {
 		if(_coins.gameObject.activeInHierarchy)
 		{
 			// The coins display shows the amount without the VIP bonus.
-			_coins.maxNumber = (int)((100*(enemyAIplayer.Count + 1)));
+			_coins.maxNumber = 100*(enemyAIplayer.Count + 1);
 			_coins.GenerateNumbers();
 		}
 		yield break;

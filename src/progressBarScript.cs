@@ -82,7 +82,7 @@ public class progressBarScript : MonoBehaviour
 		// Progress is the held animals weighted by cost against the total needed for the next
 		// level. Example: exchange costs 2 and 3 over three animals give next-level total 1+2+6=9;
 		// holding 3, 1 and 0 gives 3+2+0=5, so 5/9.
-		newProgress = (float)prevAnimalCount / (float)animalCountForNextLevel;
+		newProgress = (float)prevAnimalCount / animalCountForNextLevel;
 
 		if (newProgress < newCountTime)
 		{
