@@ -256,15 +256,14 @@ public class TasksPanel : MonoBehaviour {
 	void RemoveTask(int id) {
 		if (ActiveTasks [id].type != TaskType.Empty) {
 			ActiveTasks [id].type = TaskType.Empty;
-			// 600000000 ticks is 60 seconds, so the New*Timer values are in minutes. With
-			// NewNormalTimer = 30, the placeholder's expiry moves 30 minutes earlier.
-			long a = (long)600000000;
+			// The New*Timer values are in minutes. With NewNormalTimer = 30, the placeholder's
+			// expiry moves 30 minutes earlier.
 			if (ActiveTasks [id].rank == TaskRank.Normal) {
-				ActiveTasks [id].expiredTime = ActiveTasks [id].expiredTime - new TimeSpan (a * InnerParameters.NewNormalTimer);
+				ActiveTasks [id].expiredTime = ActiveTasks [id].expiredTime - new TimeSpan (TimeSpan.TicksPerMinute * InnerParameters.NewNormalTimer);
 			} else if (ActiveTasks [id].rank == TaskRank.Hard) {
-				ActiveTasks [id].expiredTime = ActiveTasks [id].expiredTime - new TimeSpan (a * InnerParameters.NewHardTimer);
+				ActiveTasks [id].expiredTime = ActiveTasks [id].expiredTime - new TimeSpan (TimeSpan.TicksPerMinute * InnerParameters.NewHardTimer);
 			} else {
-				ActiveTasks [id].expiredTime = ActiveTasks [id].expiredTime - new TimeSpan (a * InnerParameters.NewEpicTimer);
+				ActiveTasks [id].expiredTime = ActiveTasks [id].expiredTime - new TimeSpan (TimeSpan.TicksPerMinute * InnerParameters.NewEpicTimer);
 			}
 			// TaskObjects can be shorter than ActiveTasks, so the row is only touched when one
 			// exists at this index.
@@ -918,10 +917,9 @@ public class TasksPanel : MonoBehaviour {
 			v = InnerParameters.ExpiredHardTimer;
 		else
 			v = InnerParameters.ExpiredEpicTimer;
-		// 36000000000 ticks is one hour, so the Expired*Timer values are in hours. A value of 24
-		// means the task expires one day from now.
-		DateTime res = UnbiasedTime.Instance.Now () + new TimeSpan (36000000000 * v);
-		return res;
+		// The Expired*Timer values are in hours. A value of 24 means the task expires one day
+		// from now.
+		return UnbiasedTime.Instance.Now () + new TimeSpan (TimeSpan.TicksPerHour * v);
 	}
 	/// <summary>
 	/// _id is the row index set in SetRewardsObjects. When the currency panel or shop is missing,
@@ -1076,10 +1074,9 @@ public class TasksPanel : MonoBehaviour {
 		DateTime lastTimer = UnbiasedTime.Instance.Now();
 		for (int i = 0; i < taskarium.Tasks.Count; i++) {
 			var task = taskarium.Tasks[i];
-			long a = 600000000;
 			// Adds NewNormalTimer minutes to the stored expiry for every task rank. Hard and Epic
 			// timers are not used here.
-			DateTime expTimeAfterResort = task.expiredTime + new TimeSpan(a * InnerParameters.NewNormalTimer);
+			DateTime expTimeAfterResort = task.expiredTime + new TimeSpan(TimeSpan.TicksPerMinute * InnerParameters.NewNormalTimer);
 			switch (task.rank) {
 			case TaskRank.Normal:
 				if ((expTimeAfterResort - simpleTimer) < TimeSpan.Zero) simpleTimer = expTimeAfterResort;

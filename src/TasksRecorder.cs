@@ -279,12 +279,12 @@ public class TasksRecorder : MonoBehaviour
 
 
     /// <summary>
-    /// Counts down once per real second and stops with about one second left (10,000,000 ticks), or
-    /// when the label is destroyed.
+    /// Counts down once per real second and stops with about one second left, or when the label is
+    /// destroyed.
     /// </summary>
     private IEnumerator TaskTimerUpdate(Text _obj, SingleTask task)
     {
-        while (task.expiredTime - UnbiasedTime.Instance.Now() > TimeSpan.Zero + new TimeSpan(10000000))
+        while (task.expiredTime - UnbiasedTime.Instance.Now() > TimeSpan.Zero + new TimeSpan(TimeSpan.TicksPerSecond))
         {
             if (_obj == null)
                 break;
