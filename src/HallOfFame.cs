@@ -79,19 +79,19 @@ public class HallOfFame : MonoBehaviour {
 			}
 		}
 		
-		for(int i2 = 0; i2 < AllPlayers.Length; i2++) {
-			Transform go = Places[i2];
-			SetPlayerAtPlace(go, i2+1, AllPlayers[i2].FullName + "(" + AllPlayers[i2].Level + ")", AllPlayers[i2].Scores, AllPlayers[i2].VIP);
+		for(int i = 0; i < AllPlayers.Length; i++) {
+			Transform place = Places[i];
+			SetPlayerAtPlace(place, i+1, AllPlayers[i].FullName + "(" + AllPlayers[i].Level + ")", AllPlayers[i].Scores, AllPlayers[i].VIP);
 			
-			go.Find("Back").GetComponent<Image>().color = varsGlob.usualHeroColor;
-			go.Find("Name").GetComponent<Text>().color = varsGlob.usualHeroNameColor;
-			go.Find("Scores").GetComponent<Text>().color = varsGlob.usualHeroNameColor;
+			place.Find("Back").GetComponent<Image>().color = varsGlob.usualHeroColor;
+			place.Find("Name").GetComponent<Text>().color = varsGlob.usualHeroNameColor;
+			place.Find("Scores").GetComponent<Text>().color = varsGlob.usualHeroNameColor;
 			
-			if (AllPlayers[i2].VIP) {
-				go.Find("Name").GetComponent<Text>().color = varsGlob.VIPcolor;
-				go.Find("Scores").GetComponent<Text>().color = varsGlob.VIPcolor;
+			if (AllPlayers[i].VIP) {
+				place.Find("Name").GetComponent<Text>().color = varsGlob.VIPcolor;
+				place.Find("Scores").GetComponent<Text>().color = varsGlob.VIPcolor;
 			}
-			go.Find("PlayerFrame").gameObject.SetActive(AllPlayers[i2] == player);
+			place.Find("PlayerFrame").gameObject.SetActive(AllPlayers[i] == player);
 		}
 		
 		// The top three places get tier colors, which override the usual back color set above.
@@ -164,17 +164,17 @@ public class HallOfFame : MonoBehaviour {
 			GiveScoresToAI();//means new tourn were started
 		}
 		else {
-			int k = 243;
+			int scoresPerTick = 243;
 			HeroForHall[] heroes = PPSerialization.Load("Heroes") as HeroForHall[];
-			int m = 350;
+			int secondsPerTick = 350;
 			// Every full 350 seconds gives each hero one scoring tick. Example: 3600 seconds give
 			// 10 ticks.
-			if(heroes != null && currentSaveSeconds > m)
-			for(int j = 0, iTimes = currentSaveSeconds / m; j < iTimes; j++) {
+			if(heroes != null && currentSaveSeconds > secondsPerTick)
+			for(int j = 0, iTimes = currentSaveSeconds / secondsPerTick; j < iTimes; j++) {
 				for (int i = 0; i < heroes.Length; i++) {
 					// The gain per tick is 0, 1 or 2 times 243 times Lucky/260. Example: Lucky 52
 					// with a roll of 2 gives (int)97.2, which is 97. Lucky 0 never scores.
-					int addScores = (int)(UnityEngine.Random.Range(0, 3) * k * (heroes[i].Lucky / 260f));
+					int addScores = (int)(UnityEngine.Random.Range(0, 3) * scoresPerTick * (heroes[i].Lucky / 260f));
 					heroes[i].Scores += addScores;
 				}
 			}
@@ -324,11 +324,11 @@ public class HallOfFame : MonoBehaviour {
 			task.type = TaskType.ThirdTournierPlace;
 			break;
 		}
-		Taskarium gp = PPSerialization.Load ("Taskarium") as Taskarium;
+		Taskarium taskarium = PPSerialization.Load ("Taskarium") as Taskarium;
 		// While offline, the reward is queued in Taskarium to be handed out on reconnect.
 		if(!varsGlob.NetConnection) {
-			gp.RewardOnConnect.Add(task);
-			PPSerialization.Save("Taskarium", gp, true);
+			taskarium.RewardOnConnect.Add(task);
+			PPSerialization.Save("Taskarium", taskarium, true);
 		}
 		else {
 			taskPanel.GenerateRewardWithSave(task);

@@ -63,7 +63,7 @@ public class SplashScript : MonoBehaviour
         }
         // Scheduled even without a coin, so the goat always starts one second after the black
         // screen starts fading.
-        Invoke("EnableAnimationCoin", 1f);
+        Invoke("EnableAnimationGoat", 1f);
     }
 
     private void CoinFall()
@@ -72,7 +72,7 @@ public class SplashScript : MonoBehaviour
         SoundController.instanse.Play_splash_coin_fall();
     }
 
-    void EnableAnimationCoin()
+    void EnableAnimationGoat()
     {
         if (goatAnim != null)
         {

@@ -400,19 +400,19 @@ public class TasksPanel : MonoBehaviour {
 	public void GenerateReward(SingleTask task) {
 		SingleReward r = new SingleReward ();
 		r.rank = task.rank;
-		List<RewardVariables> posibleTasks = new List<RewardVariables> ();
+		List<RewardVariables> possibleRewards = new List<RewardVariables> ();
 		if (task.type != TaskType.TutorReward) {
 			for (int i = 0; i < RewardsParams.Count; i++) {
 				if (RewardsParams [i].rank == r.rank) {
-					posibleTasks.Add (RewardsParams [i]);
+					possibleRewards.Add (RewardsParams [i]);
 				}
 			}
 		} else {
-			posibleTasks.Add (RewardsParams [11]);
+			possibleRewards.Add (RewardsParams [11]);
 		}
-		int tempID = UnityEngine.Random.Range (0, posibleTasks.Count);
-		r.rewardType = posibleTasks [tempID].rewardType;
-		r.rewardValue = RandomRewardValue (posibleTasks [tempID], task.difficult);
+		int tempID = UnityEngine.Random.Range (0, possibleRewards.Count);
+		r.rewardType = possibleRewards [tempID].rewardType;
+		r.rewardValue = RandomRewardValue (possibleRewards [tempID], task.difficult);
 		r.type = task.type;
 		r.needValue = task.needValue;
 		// Stores the streak day so the reward row can later pick its title key.
@@ -910,16 +910,16 @@ public class TasksPanel : MonoBehaviour {
 		return result;
 	}
 	DateTime NewExpTimeForTask(TaskRank rank) {
-		int v = 0;
+		int hours = 0;
 		if (rank == TaskRank.Normal)
-			v = InnerParameters.ExpiredNormalTimer;
+			hours = InnerParameters.ExpiredNormalTimer;
 		else if (rank == TaskRank.Hard)
-			v = InnerParameters.ExpiredHardTimer;
+			hours = InnerParameters.ExpiredHardTimer;
 		else
-			v = InnerParameters.ExpiredEpicTimer;
+			hours = InnerParameters.ExpiredEpicTimer;
 		// The Expired*Timer values are in hours. A value of 24 means the task expires one day
 		// from now.
-		return UnbiasedTime.Instance.Now () + new TimeSpan (TimeSpan.TicksPerHour * v);
+		return UnbiasedTime.Instance.Now () + new TimeSpan (TimeSpan.TicksPerHour * hours);
 	}
 	/// <summary>
 	/// _id is the row index set in SetRewardsObjects. When the currency panel or shop is missing,
@@ -928,13 +928,13 @@ public class TasksPanel : MonoBehaviour {
 	public void TakeReward(int _id) {
 		SingleReward reward = Rewards [_id];
 
-		UICurrencyPanel up = FindObjectOfType<UICurrencyPanel> ();
+		UICurrencyPanel currencyPanel = FindObjectOfType<UICurrencyPanel> ();
 		ItemsShop bootersShop = FindObjectOfType<ItemsShop> ();
 		// Selecting Reward 
 		switch (reward.rewardType) {
 		case RewardType.Coins: 
-			if (up != null) {
-				up.AddCoins (reward.rewardValue);
+			if (currencyPanel != null) {
+				currencyPanel.AddCoins (reward.rewardValue);
 			}
 			break;
 		case RewardType.DogBig: 
@@ -960,13 +960,13 @@ public class TasksPanel : MonoBehaviour {
 			}
 			break;
 		case RewardType.Gems: 
-			if (up != null) {
-				up.AddGems (reward.rewardValue);
+			if (currencyPanel != null) {
+				currencyPanel.AddGems (reward.rewardValue);
 			}
 			break;
 		case RewardType.VIP: 
-			if (up != null) {
-				up.AddVIP (reward.rewardValue);
+			if (currencyPanel != null) {
+				currencyPanel.AddVIP (reward.rewardValue);
 			}
 			break;
 		}

@@ -208,12 +208,12 @@ public class TasksRecorder : MonoBehaviour
     /// </summary>
     void SaveAllTaskSubObjects()
     {
-        Transform[] components = ShowGroup.GetComponentsInChildren<Transform>();
-        foreach (Transform transform in components)
+        Transform[] children = ShowGroup.GetComponentsInChildren<Transform>();
+        foreach (Transform child in children)
         {
-            if (transform.GetComponent<Image>() != null || transform.GetComponent<Text>() != null)
+            if (child.GetComponent<Image>() != null || child.GetComponent<Text>() != null)
             {
-                subObjects.Add(transform);
+                subObjects.Add(child);
             }
         }
     }

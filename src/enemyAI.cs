@@ -188,12 +188,12 @@ public class enemyAI : MonoBehaviour {
 	/// </summary>
 	public int totalHaveScores () {
 		int score = 1;
-		int needScores = 0;
+		int haveScores = 0;
 		for (int i = 0; i < thisMainscript.Prime.animalsList.Count; i++) {
-			needScores += score * thisMainscript.animalsList[i].count;
+			haveScores += score * thisMainscript.animalsList[i].count;
 			score *= thisMainscript.Prime.animalsList [i].exchangeCost;
 		}
-		return needScores;
+		return haveScores;
 	}
 
 	void TryBuyDogs (bool HardAI = false) {

@@ -423,18 +423,18 @@ public class enemyMainscript : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds floor((count + mean) / 2), with mean 2 for a double. For example, 3 owned with a single
+    /// Adds floor((count + inc) / 2), with inc 2 for a double. For example, 3 owned with a single
     /// gives +2 (5 total), and 0 owned with a double gives +1.
     /// </summary>
     private void AddAnimal(string _id, bool _double)
     {
-        int mean = 1;
+        int inc = 1;
         if (_double)
         {
-            mean += 1;
+            inc += 1;
         }
 
-        animalsList[Prime.GetAnimalId(_id)].count += Mathf.FloorToInt((animalsList[Prime.GetAnimalId(_id)].count + mean) /
+        animalsList[Prime.GetAnimalId(_id)].count += Mathf.FloorToInt((animalsList[Prime.GetAnimalId(_id)].count + inc) /
                                                                       2);
     }
 

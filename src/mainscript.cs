@@ -1123,15 +1123,15 @@ public class mainscript : MonoBehaviour {
 			WonModifier = 2;
 		
 		int levelScore = 0;
-		int gameCost = 0;
-		int length = 1;
-		int enemyCost = 1;
+		int collectedCosts = 0;
+		int needCost = 1;
+		int addedCosts = 1;
 		// The score base uses the same bird-value sum as the progress bar: 161 with costs 4,3,3,3.
 		for (int i = 0; i < animalsList.Count; i++) {
-			gameCost += length*animalsList[i].count;
-			length *= animalsList[i].exchangeCost;
+			collectedCosts += needCost*animalsList[i].count;
+			needCost *= animalsList[i].exchangeCost;
 			if(i != animalsList.Count-1)
-				enemyCost += length;
+				addedCosts += needCost;
 		}
 		
 		float VIPmodifier = 1;
@@ -1140,7 +1140,7 @@ public class mainscript : MonoBehaviour {
 
 		// A win doubles the score. A win in 10 moves with that base scores 20*161/10 = 322, so
 		// fewer moves score more. VIPmodifier does not enter this formula.
-		levelScore = (int)((WonModifier*10)*(enemyCost)/moveNumber);
+		levelScore = (int)((WonModifier*10)*(addedCosts)/moveNumber);
 
 		TasksRecorder.Instance.ChangeTaskProgress(TaskType.ExpirineceCollect, levelScore);
 
