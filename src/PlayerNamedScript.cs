@@ -24,6 +24,5 @@ public class PlayerNamedScript : MonoBehaviour {
 		if(tempString.Length > maxNameLength) {
 			GetComponent<InputField>().text = tempString.Substring(0, maxNameLength);
 		}
-		tempString = GetComponent<InputField>().text;
 	}
 }

@@ -535,7 +535,6 @@ public class TasksPanel : MonoBehaviour {
 			case TaskType.DailyReward:
 				// The title key is built from the stored day. Day 1 gives "t_0062", and day 5
 				// gives "t_0066".
-				DailyProgress d = PPSerialization.Load ("DailyProgress") as DailyProgress;
 				string key = "t_006" + (Rewards [i].dailyRewardNumber + 1).ToString ();
 				task.transform.Find ("TaskName").GetComponent<LocalTextLoc> ()._thisID = key;
 				break;

@@ -20,7 +20,7 @@ public class varsGlob : MonoSingleton<varsGlob>
     protected override void Awake () {
 	// Only the first instance survives scene loads, so the statics below are set once from its
 	// inspector values.
-	if (MonoSingleton<varsGlob>.s_Instance != null && MonoSingleton<varsGlob>.s_Instance != this) {
+	if (s_Instance != null && s_Instance != this) {
 	    GameObject.Destroy (this.gameObject);
 	} else {
 	    DontDestroyOnLoad (this.gameObject);

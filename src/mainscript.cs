@@ -644,7 +644,7 @@ public class mainscript : MonoBehaviour {
 
 	private IEnumerator WarningZeroExchange()
 	{
-		// SetExchangeValues counts down from 10 on screen. With no answer, the exchange is
+		// The warning counts down from 10 on screen. With no answer, the exchange is
 		// cancelled rather than made.
 		int _timer = 10;
 		string warning_text = "You'll spend all your "+exchange_what+"s.";

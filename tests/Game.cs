@@ -44,7 +44,7 @@ public static class Game
 		Wait(Fade);
 	}
 
-	/// <summary>A save past the tutorial, as most jobs start from.</summary>
+	/// <summary>A save past the tutorial, as most tests start from.</summary>
 	public static void StartDone(string scene, Action<GameProgress> seed = null) => Start(scene, seed ?? (_ => { }));
 
 	public static void Wait(float seconds) => PlayerLoop.Run(seconds);
