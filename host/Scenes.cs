@@ -247,8 +247,8 @@ public static class Scenes
 	static GameObject Guards(GameObject canvas, UICurrencyPanel currency)
 	{
 		GameObject guards = Go("Guards", canvas);
-		GameObject window = Go("Window", guards, false, true);
-		GameObject buyWindow = Go("BuyBoostersWindow", guards, false, true);
+		GameObject window = Go("Window", guards, false, overlay: true);
+		GameObject buyWindow = Go("BuyBoostersWindow", guards, false, overlay: true);
 		GameObject typesRow = Go("Types", window);
 		GameObject slotsRow = Go("Slots", window);
 		ItemsShop shop = null;
@@ -303,7 +303,7 @@ public static class Scenes
 	static GameObject Hall(GameObject canvas, TasksPanel tasks)
 	{
 		GameObject hallObject = Go("HallOfFame", canvas);
-		GameObject window = Go("Window", hallObject, false, true);
+		GameObject window = Go("Window", hallObject, false, overlay: true);
 		var places = new List<Transform>();
 		for (int i = 1; i <= 10; i++)
 		{
@@ -322,7 +322,7 @@ public static class Scenes
 
 	static GameObject Settings(GameObject canvas)
 	{
-		GameObject window = Go("Settings", canvas, false, true);
+		GameObject window = Go("Settings", canvas, false, overlay: true);
 		UISettingsPanel panel = null;
 		Toggle music = Toggle("Music", window, _ => panel.MusicBtn(), "t_0055");
 		Toggle sound = Toggle("Sound", window, _ => panel.SoundBtn(), "t_0054");
@@ -345,7 +345,7 @@ public static class Scenes
 
 	static GameObject SkinsWindow(GameObject canvas, UICurrencyPanel currency)
 	{
-		GameObject window = Go("Skins", canvas, false, true);
+		GameObject window = Go("Skins", canvas, false, overlay: true);
 		var picks = new List<SkinPick>();
 		for (int id = 0; id < skins.Length; id++)
 		{
@@ -431,7 +431,7 @@ public static class Scenes
 
 	static GameObject ResultWindow(string name, GameObject parent, mainscript main, bool won)
 	{
-		GameObject window = Go(name, parent, false, true);
+		GameObject window = Go(name, parent, false, overlay: true);
 		Label("Title", window, "", won ? "t_0059" : "t_0060");
 		Label("ScoreValue", window).gameObject.AddComponent<UIGoldValueAnimator>();
 		if (won)
@@ -485,7 +485,7 @@ public static class Scenes
 		Text playerName = Label("PlayerName", field);
 		SkinImage("PlayerSkin", field, "Player");
 		GameObject playerVip = Label("VIP", field, "VIP", active: false).gameObject;
-		GameObject warning = Go("Warning", canvas, false, true);
+		GameObject warning = Go("Warning", canvas, false, overlay: true);
 		Label("WarningTimer", warning);
 		var warningVariants = AnimalNames.Select(n => Label(n, warning, "Spend all your " + n + "s?").gameObject).ToList();
 		Button("Yes", warning, main.AffirmExchange, text: "Yes");
@@ -529,7 +529,7 @@ public static class Scenes
 		Label("hand01", finger, "Tap here");
 		Label("hand02", finger, "Tap here", active: false);
 		Go("point", finger);
-		GameObject circle = Go("BlackCircle", tutorial, false, true);
+		GameObject circle = Go("BlackCircle", tutorial, false, overlay: true);
 		Label("Text", circle, "Look here");
 		string[] frames = { "The fox took the birds and goats!", "The dog chased the fox away.", "The bear took the pigs, horses and cows!" };
 		for (int i = 1; i <= 7; i++)
