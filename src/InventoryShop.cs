@@ -24,7 +24,7 @@ public class InventoryShop : MonoBehaviour {
 		for(int i = 0; i < BoosterSlots.Count; i++) {
 			if(BoosterSlots[i].LevelNeeded <= lvlis) {
 				if( PlayerPrefs.GetInt("SlotOpenedEventLevel", 1) < BoosterSlots[i].LevelNeeded) {
-					PlayerPrefs.SetInt("SlotOpenedEventLevel", BoosterSlots[i].LevelNeeded);
+					PlayerPrefs.SetInt("SlotOpenedEventLevel", BoosterSlots[i].LevelNeeded -1);
 					PlayerPrefs.SetInt("HighlightGuards", 60);
 					HighLightMenuNeedButtons.Instance.ReSetPoints();
 				}else if(settingSave.boostersInSlots[i] == 0) {

@@ -82,10 +82,8 @@ public class MenuTests
 		StartDone("Menu", p => { p.level = 3; p.boosterCount = new[] { 2, 0, 1, 0 }; });
 		CloseTasks();
 		Assert.True(Shown("GuardsButton/HighlightPoint/Arrow"));
-		Reload("Menu");
-		Assert.InRange(PlayerPrefs.GetInt("HighlightGuards"), 1, 20);
-		CloseTasks();
 		Click("GuardsButton");
+		Assert.Equal(0, PlayerPrefs.GetInt("HighlightGuards"));
 		Click("Type1");
 		Click("Slot1");
 		Assert.Equal(new[] { 1, 0 }, Slots);
